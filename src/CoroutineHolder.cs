@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 协程工具类
+/// </summary>
+public class CoroutineHolder : MonoBehaviour
+{
+}
