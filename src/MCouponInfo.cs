@@ -147,3 +147,44 @@ public class MCouponSucceed {
         msg = string.Empty;
     }
 }
+
+/// <summary>
+/// Field names must match the JSON keys for serialisation to fill them.
+/// </summary>
+[Serializable]
+/// <summary>
+/// 提货券信息
+/// </summary>
+public class Coupon_Info {
+    /// <summary>
+    /// 提货券ID
+    /// </summary>
+    public string couponid;
+    /// <summary>
+    /// 提货券名称
+    /// </summary>
+    public string couponname;
+    /// <summary>
+    /// 商品名称
+    /// </summary>
+    public string goodsname;
+    /// <summary>
+    /// 商品数量
+    /// </summary>
+    public string goodsnum;
+    /// <summary>
+    /// 截止时间
+    /// </summary>
+    public string endtime;
+
+    /// <summary>
+    /// Coupon_Info构造函数
+    /// </summary>
+    public Coupon_Info() {
+        this.couponid = string.Empty;
+        this.couponname = string.Empty;
+        this.goodsname = string.Empty;
+        this.goodsnum = string.Empty;
+        this.endtime = string.Empty;
+    }
+}

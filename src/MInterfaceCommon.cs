@@ -26,6 +26,11 @@ public sealed class MInterfaceCommon
         }
     }
 
+    /// <summary>
+    /// webserver.json 的地址（宿主与测试可改为本地服务器）
+    /// </summary>
+    public static string ProfileURL = "http://cdn.example/fishhall/lightgame/n1/webserver.json";
+
     private int countErrorOfGetProfile = 0; //尝试读取profile失败计数
     private int countErrorOfGetVersion = 0; //读取version失败计数
 
@@ -188,7 +193,7 @@ public sealed class MInterfaceCommon
             }
         });
 
-        string mURL = "http://cdn.example/fishhall/lightgame/n1/webserver.json";
+        string mURL = ProfileURL;
         mURL = MUtils.URLAntiCacheRandomizer(mURL);
         MCoroutineUtils.StartCoroutine(MWWWUtils.WWWGetRequest(mURL, getProfile_Action));
     }

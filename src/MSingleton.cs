@@ -38,17 +38,40 @@ public class MSingletonBehaviour<T> : MonoBehaviour where T : Component  //类T 
     /// </summary>
     protected void Awake()
     {
-        mInstance = this as T;        //强制转换
-        // Null only when this component is not a T; otherwise the else branch runs for every
-        // instance, including the first.
+        // The first instance (or the one CreateInstance has already set) is kept as mInstance;
+        // only a later instance destroys its own GameObject.
         if (mInstance == null)        //未实例化
         {
-            mInstance = new GameObject("MSingletonBehaviour<T>").AddComponent<T>(); //在场景新建gameobject 加载T   Ps：T 必须是Component
-            DontDestroyOnLoad(mInstance);     //跳转场景 摧毁
+            mInstance = this as T;        //强制转换
+            DontDestroyOnLoad(gameObject);     //跳转场景 不摧毁
         }
-        else
+        else if (mInstance != this)
         {
             Destroy(this.gameObject);        //如果已实例化，就摧毁  确保只有一台实例
         }
+    }
+
+    /// <summary>
+    /// 创建实例：T 在未激活的 GameObject 上添加，mInstance 先于 T 的 Awake 设置，然后再激活
+    /// </summary>
+    public static T CreateInstance()
+    {
+        if (mInstance == null)
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            mInstance = go.AddComponent<T>();
+            DontDestroyOnLoad(go);
+            go.SetActive(true);
+        }
+        return mInstance;
+    }
+
+    /// <summary>
+    /// 获取实例，不存在时创建
+    /// </summary>
+    public static T GetInstance()
+    {
+        return mInstance != null ? mInstance : CreateInstance();
     }
 }

@@ -6,8 +6,8 @@ using GameCenterSDK;
 public class MStartManager : MSingletonBehaviour<MStartManager> {
 
 	/// <summary>
-	/// Separate from the base class mInstance: SetLogoDisplay goes through mInstance, while
-	/// getInstance uses this field.
+	/// Kept in step with the base class mInstance by Awake: getInstance uses this field, while
+	/// SetLogoDisplay goes through mInstance.
 	/// </summary>
 	private static MStartManager _instance = null;
 	private static UnityEngine.Object _lock = new UnityEngine.Object ();
@@ -33,6 +33,7 @@ public class MStartManager : MSingletonBehaviour<MStartManager> {
 	protected virtual void Awake() {
 		if (_instance == null) {
 			_instance = this;
+			mInstance = this;
 			UnityEngine.Object.DontDestroyOnLoad (gameObject);
 		} else {
 			// Destroy is deferred to the end of the frame, so a duplicate still runs the rest of

@@ -39,6 +39,8 @@ namespace BraveRix.Electric.MidiCS
                 s.WriteBE(f.TicksPerQN);
                 foreach (var t in f.Tracks)
                 {
+                    // Running status does not carry across chunks.
+                    running_status = 0;
                     s.WriteBE((int)(ChunkTypes.MTrk));
                     // Each track is buffered first because its chunk length must be written before
                     // its data. Three bytes per message is only the starting capacity; the stream

@@ -1,0 +1,58 @@
+// Stand-in for Unity's engine: Camera (an orthographic screen/world mapping).
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		internal static Camera s_Main;
+		public float orthographicSize = 1f;
+		public bool orthographic = true;
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float depth;
+		public int cullingMask = -1;
+		public Color backgroundColor = Color.black;
+
+		public static Camera main
+		{
+			get
+			{
+				if (s_Main != null && s_Main.isActiveAndEnabled) return s_Main;
+				s_Main = null;
+				foreach (Object o in Scene.FindAll(typeof(Camera)))
+				{
+					Camera c = (Camera)o;
+					if (c.enabled && (c.tag == "MainCamera" || s_Main == null)) s_Main = c;
+				}
+				if (s_Main == null)
+				{
+					GameObject go = new GameObject("Main Camera");
+					go.tag = "MainCamera";
+					s_Main = go.AddComponent<Camera>();
+				}
+				return s_Main;
+			}
+		}
+		public static Camera current { get { return main; } }
+
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+		float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			float k = UnitsPerPixel;
+			Vector3 c = transform.position;
+			return new Vector3(c.x + (p.x - Screen.width / 2f) * k, c.y + (p.y - Screen.height / 2f) * k, c.z + p.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			float k = UnitsPerPixel;
+			Vector3 c = transform.position;
+			return new Vector3((p.x - c.x) / k + Screen.width / 2f, (p.y - c.y) / k + Screen.height / 2f, p.z - c.z);
+		}
+		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
+		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
+		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
+		public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
+	}
+}

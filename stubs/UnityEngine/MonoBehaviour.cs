@@ -1,0 +1,61 @@
+// Stand-in for Unity's engine: MonoBehaviour (script messages, coroutines, Invoke).
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		[NonSerialized] internal bool m_Started;
+		public bool useGUILayout = true;
+
+		internal override void OnActivated()
+		{
+			if (!m_Awoken)
+			{
+				m_Awoken = true;
+				Messages.Send(this, "Awake", null);
+				if (m_Destroyed || m_GameObject == null || !m_GameObject.activeInHierarchy) return;
+			}
+			if (enabled) OnEnabledChanged(true);
+		}
+		internal override void OnDeactivated()
+		{
+			base.OnDeactivated();
+			StopAllCoroutines();
+		}
+		internal override void OnEnabledChanged(bool on) { Messages.Send(this, on ? "OnEnable" : "OnDisable", null); }
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null) throw new NullReferenceException("routine is null");
+			if (m_GameObject == null || !m_GameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			return Scheduler.Start(this, routine);
+		}
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			object r;
+			Messages.Invoke(this, methodName, value, out r);
+			IEnumerator e = r as IEnumerator;
+			if (e == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			return StartCoroutine(e);
+		}
+		public void StopCoroutine(Coroutine routine) { Scheduler.Stop(routine); }
+		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, routine); }
+		public void StopAllCoroutines() { Scheduler.StopAll(this); }
+
+		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
+		public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
+		public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+}

@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    [CollectionDefinition("Engine", DisableParallelization = true)]
+    public class EngineCollection { }
+
+    /// <summary>
+    /// Builds a fresh world for each test: engine, phone, app statics, folders, servers.
+    /// </summary>
+    public static class TestWorld
+    {
+        public static string DataRoot;
+        static Servers.ServerHost server;
+
+        /// <summary>
+        /// keepData keeps the persistent-data folder, as a restart of the app on the same phone does.
+        /// </summary>
+        public static void Reset(bool keepData = false)
+        {
+            FrameRunner.Reset();
+            AndroidPhone.Reset();
+            ResetStatics(typeof(MStartManager).Assembly);
+            GameCenterSDK.MGlobalDefine.getInstance().MGameData = new GameCenterSDK.MGlobalData();
+            if (!keepData || DataRoot == null)
+            {
+                DataRoot = Path.Combine(Path.GetTempPath(), "apptests", Guid.NewGuid().ToString("N"));
+            }
+            Directory.CreateDirectory(DataRoot);
+            FrameRunner.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+            FrameRunner.StreamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            FrameRunner.PersistentDataPath = DataRoot;
+            LuaConst.luaResDir = DataRoot;
+        }
+
+        static void ResetStatics(Assembly asm)
+        {
+            foreach (Type t in asm.GetTypes())
+            {
+                if (t.ContainsGenericParameters) continue;
+                ResetType(t, true);
+                if (t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    ResetType(typeof(GameCenterSDK.MBaseSingleton<>).MakeGenericType(t), false);
+                }
+                if (typeof(Component).IsAssignableFrom(t))
+                {
+                    ResetType(typeof(MSingletonBehaviour<>).MakeGenericType(t), false);
+                }
+            }
+        }
+
+        static void ResetType(Type t, bool rerunInitializer)
+        {
+            FieldInfo[] fields = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            bool hasReadonly = false;
+            foreach (FieldInfo f in fields)
+            {
+                if (f.IsLiteral) continue;
+                if (f.IsInitOnly) { hasReadonly = true; continue; }
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            }
+            if (rerunInitializer && !hasReadonly && t.TypeInitializer != null)
+            {
+                t.TypeInitializer.Invoke(null, null);
+            }
+        }
+
+        /// <summary>
+        /// Starts the servers stand-in on a free port and points the app's profile URL at it.
+        /// </summary>
+        public static Servers.ServerHost StartServers()
+        {
+            if (server != null) server.Stop();
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = new Servers.ServerHost(port);
+            server.Start();
+            MInterfaceCommon.ProfileURL = "http://127.0.0.1:" + port + "/fishhall/lightgame/n1/webserver.json";
+            return server;
+        }
+
+        /// <summary>
+        /// The start scene as the host builds it: MStartManager on a root with its three children.
+        /// </summary>
+        public static GameObject BuildScene()
+        {
+            GameObject root = new GameObject("UI Root");
+            foreach (string child in new[] { "MainWindow", "MainBackdrop", "MainLogo" })
+            {
+                new GameObject(child).transform.SetParent(root.transform);
+            }
+            root.AddComponent<MStartManager>();
+            return root;
+        }
+
+        public static bool RunUntil(Func<bool> cond, float seconds = 20f)
+        {
+            return FrameRunner.RunUntil(cond, seconds);
+        }
+
+        /// <summary>
+        /// The active GameObject of that name, searched like the host's click command.
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            return FrameRunner.RootObjects.Select(r => FindIn(r, name)).FirstOrDefault(g => g != null);
+        }
+
+        static GameObject FindIn(GameObject go, string name)
+        {
+            if (!go.activeInHierarchy) return null;
+            if (go.name == name) return go;
+            for (int i = 0; i < go.transform.childCount; i++)
+            {
+                GameObject found = FindIn(go.transform.GetChild(i).gameObject, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public static void Click(string name)
+        {
+            Find(name).SendMessage("OnClick");
+            FrameRunner.Step();
+        }
+    }
+}
