@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -40,37 +42,46 @@ namespace Tests
             LuaConst.luaResDir = DataRoot;
         }
 
+        static readonly Dictionary<FieldInfo, object> initial = new Dictionary<FieldInfo, object>();
+
+        /// <summary>
+        /// Puts every static field of the app back to its first value (collections emptied), and
+        /// clears the singletons of MBaseSingleton and MSingletonBehaviour.
+        /// </summary>
         static void ResetStatics(Assembly asm)
         {
             foreach (Type t in asm.GetTypes())
             {
                 if (t.ContainsGenericParameters) continue;
-                ResetType(t, true);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsLiteral) continue;
+                    object value = f.GetValue(null);
+                    if (f.IsInitOnly)
+                    {
+                        if (value is IDictionary) ((IDictionary)value).Clear();
+                        else if (value is IList && !(value is Array)) ((IList)value).Clear();
+                        continue;
+                    }
+                    if (!initial.ContainsKey(f)) initial[f] = value;
+                    value = initial[f];
+                    if (value is IDictionary || (value is IList && !(value is Array))) value = Activator.CreateInstance(value.GetType());
+                    f.SetValue(null, value);
+                }
                 if (t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
                 {
-                    ResetType(typeof(GameCenterSDK.MBaseSingleton<>).MakeGenericType(t), false);
+                    ClearSingleton(typeof(GameCenterSDK.MBaseSingleton<>).MakeGenericType(t), "_instance");
                 }
                 if (typeof(Component).IsAssignableFrom(t))
                 {
-                    ResetType(typeof(MSingletonBehaviour<>).MakeGenericType(t), false);
+                    ClearSingleton(typeof(MSingletonBehaviour<>).MakeGenericType(t), "mInstance");
                 }
             }
         }
 
-        static void ResetType(Type t, bool rerunInitializer)
+        static void ClearSingleton(Type t, string name)
         {
-            FieldInfo[] fields = t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            bool hasReadonly = false;
-            foreach (FieldInfo f in fields)
-            {
-                if (f.IsLiteral) continue;
-                if (f.IsInitOnly) { hasReadonly = true; continue; }
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            }
-            if (rerunInitializer && !hasReadonly && t.TypeInitializer != null)
-            {
-                t.TypeInitializer.Invoke(null, null);
-            }
+            t.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
         }
 
         /// <summary>

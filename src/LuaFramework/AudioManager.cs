@@ -19,7 +19,7 @@ namespace LuaFramework
 
 		static bool mMusicOn = true, mSoundOn = true;
 		static float mMusicVolume = 1f, mSoundVolume = 1f;
-		static List<AudioManager> mManagers = new List<AudioManager>();
+		static readonly List<AudioManager> mManagers = new List<AudioManager>();
 
 		class AudioItem
 		{
