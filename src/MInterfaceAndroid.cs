@@ -162,7 +162,12 @@ public class MInterfaceAndroid : MInterfaceDefault
         // content.
         if (string.IsNullOrEmpty(mMessage))
             return;
-        MHandlerSDK.getInstance().From_GetSDKLoginState(mMessage);
+        if (MHandlerWeiXin.getInstance().StateWeiXinLogin.RunState == 1)
+            MHandlerWeiXin.getInstance().From_GetWeiXinLoginState(mMessage);
+        else if (MHandlerQQ.getInstance().StateQQLogin.RunState == 1)
+            MHandlerQQ.getInstance().From_GetQQLoginState(mMessage);
+        else
+            MHandlerSDK.getInstance().From_GetSDKLoginState(mMessage);
     }
     private void OnLoginFail(string mMessage)
     {
@@ -170,7 +175,12 @@ public class MInterfaceAndroid : MInterfaceDefault
             return;
         // The handler only receives "error"; mMessage is used only to decide whether anything is
         // reported at all, so an empty failure message reports nothing.
-        MHandlerSDK.getInstance().From_GetSDKLoginState("error");
+        if (MHandlerWeiXin.getInstance().StateWeiXinLogin.RunState == 1)
+            MHandlerWeiXin.getInstance().From_GetWeiXinLoginState("error");
+        else if (MHandlerQQ.getInstance().StateQQLogin.RunState == 1)
+            MHandlerQQ.getInstance().From_GetQQLoginState("error");
+        else
+            MHandlerSDK.getInstance().From_GetSDKLoginState("error");
     }
     private void OnDownloadCancel(string mMessage)
     {
@@ -189,15 +199,22 @@ public class MInterfaceAndroid : MInterfaceDefault
     }
     private void OnLoadVideoAdsHandler(string mMessage)
     {
+        MHandlerTouTiao.getInstance().From_GetLoadVideoAdsState(mMessage);
     }
     private void OnPlayVideoAdsHandler(string mMessage)
     {
-        MHandlerZeusSDK.getInstance().From_GetPlayVideoAdsState(mMessage);
+        if (MHandlerTouTiao.getInstance().StatePlayVideoAds.RunState == 1)
+            MHandlerTouTiao.getInstance().From_GetPlayVideoAdsState(mMessage);
+        else
+            MHandlerZeusSDK.getInstance().From_GetPlayVideoAdsState(mMessage);
     }
     private void OnShareHandler(string mMessage)
     {
         // 封装代码通讯
-        MHandlerWeiXin.getInstance().From_GetNativeShareState(mMessage);
+        if (MHandlerWeiXin.getInstance().StateWeiXinShare.RunState == 1)
+            MHandlerWeiXin.getInstance().From_GetWeiXinShareState(mMessage);
+        else
+            MHandlerWeiXin.getInstance().From_GetNativeShareState(mMessage);
     }
     private void OnOpenShopHandler(string mMessage)
     {

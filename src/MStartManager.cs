@@ -49,6 +49,10 @@ public class MStartManager : MSingletonBehaviour<MStartManager> {
 		InitPrefabs ();
 
 		MSingletonBehaviour<MGlobalController>.CreateInstance ();
+		MSingletonBehaviour<GoogleAdsController>.CreateInstance ();
+		MSingletonBehaviour<TouTiaoController>.CreateInstance ();
+		MSingletonBehaviour<MPaymentsURL>.CreateInstance ();
+		MSingletonBehaviour<MWebViewOpenURL>.CreateInstance ();
 	}
 
 	private IEnumerator Start() {

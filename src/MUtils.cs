@@ -78,11 +78,11 @@ public static class MUtils {
 	}
 
 	/// <summary>
-	/// 截屏，回调图片文件名（失败时为 null）
+	/// 截屏，回调保存图片的完整路径（失败时为空字符串）
 	/// </summary>
 	public static void CallScreenshot(Action<string> mCallback) {
 		MCoroutineUtils.StartCoroutine(MCaptureHelper.GetScreenCapture((mFileName, mError) => {
-			mCallback(mError == null ? mFileName : null);
+			mCallback(mError == null ? MCaptureHelper.PICTUREPATH + mFileName : string.Empty);
 		}));
 	}
 }

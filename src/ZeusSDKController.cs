@@ -30,9 +30,9 @@ public class ZeusSDKController : MSingletonBehaviour<ZeusSDKController> {
 	{
 		if (mParameters == 0) 
 		{
-			// A false return from ExecuteLoadAds is reported as success (null); true is reported
+			// A true return from ExecuteLoadAds is reported as success (null); false is reported
 			// as "error".
-			if (!MInterfaceDefault.mInstance.ExecuteLoadAds (1, mParameters)) {
+			if (MInterfaceDefault.mInstance.ExecuteLoadAds (1, mParameters)) {
 				if (mCallback != null) {
 					mCallback (null);
 				} else {
@@ -110,8 +110,8 @@ public class ZeusSDKController : MSingletonBehaviour<ZeusSDKController> {
 	/// <param name="mParameters">Parameters.</param>
 	public void ZeusSDKCloseAds (Action<string> mCallback, int mParameters)
 	{
-		// As with loading, false means success and true means "error".
-		if (!MInterfaceDefault.mInstance.ExecuteCloseAds(1, mParameters)) {
+		// As with loading, true means success and false means "error".
+		if (MInterfaceDefault.mInstance.ExecuteCloseAds(1, mParameters)) {
 			if (mCallback != null) {
 				mCallback (null);
 			} else {
