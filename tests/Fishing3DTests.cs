@@ -79,7 +79,53 @@ namespace Tests
             byte[] png = File.ReadAllBytes(path);
             File.Delete(path);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, new[] { png[0], png[1], png[2], png[3] });
+            Texture2D back = new Texture2D(1, 1);
+            Assert.True(back.LoadImage(png) && back.width == Screen.width && back.height == Screen.height);
             Console.WriteLine("capture " + path + " " + png.Length + " bytes");
+        }
+
+        static byte[] Wav(int rate, int samples)
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(ms);
+            w.Write("RIFF".ToCharArray()); w.Write(36 + samples * 2); w.Write("WAVEfmt ".ToCharArray());
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
+            w.Write("data".ToCharArray()); w.Write(samples * 2); w.Write(new byte[samples * 2]);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void BubbleShowsTextPlaysVoiceAndFollowsTheFish()
+        {
+            TestWorld.Reset();
+            FrameRunner.StreamingAssetsPath = TestWorld.DataRoot;
+            string audio = Path.Combine(TestWorld.DataRoot, "Fishing3D", "Audio");
+            Directory.CreateDirectory(audio);
+            File.WriteAllBytes(Path.Combine(audio, "hello.wav"), Wav(8000, 16000));
+            GameObject template = new GameObject("Bubble");
+            new GameObject("BubbleLabel").AddComponent<UILabel>().transform.SetParent(template.transform);
+            template.SetActive(false);
+
+            ObjectPoolEx pool = new ObjectPoolEx(template);
+            Bubble bubble = pool.Get<Bubble>();
+            FishInfo info = new FishInfo { BubbleText = "Hi!", BubbleSound = "hello" };
+            bubble.Init(Vector3.zero, info);
+            Assert.True(bubble.PoolObject.activeSelf);
+            Assert.Equal("Hi!", bubble.PoolObject.transform.Find("BubbleLabel").GetComponent<UILabel>().text);
+
+            bubble.PlayVoice(info);
+            Transform manager = LuaFramework.LuaHelper.GetAudioManager("Fishing3D").transform;
+            Assert.True(TestWorld.RunUntil(() => manager.childCount == 1 && manager.GetChild(0).GetComponent<AudioSource>().isPlaying, 5f));
+            Assert.Equal("hello", manager.GetChild(0).GetComponent<AudioSource>().clip.name);
+
+            Fish fish = new Fish { ScreenPos = new Vector3(100, 200, 0) };
+            bubble.Update(fish, 0.02f);
+            Assert.Equal(UICamera.mainCamera.ScreenToWorldPoint(fish.ScreenPos), bubble.PoolObject.transform.position);
+            Console.WriteLine("bubble at " + bubble.PoolObject.transform.position + ", voice " + manager.GetChild(0).name);
+
+            pool.Release(bubble);
+            Assert.False(bubble.PoolObject.activeSelf);
+            Assert.Same(bubble, pool.Get<Bubble>());
         }
     }
 }
