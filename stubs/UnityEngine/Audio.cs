@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
 	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-	public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
 
 	public sealed class AudioClip : Object
 	{
@@ -17,8 +16,6 @@ namespace UnityEngine
 		public int channels { get { return m_Channels; } }
 		public int frequency { get { return m_Frequency; } }
 		public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-		public AudioDataLoadState loadState { get; internal set; } = AudioDataLoadState.Loaded;
-		public bool preloadAudioData { get { return true; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
@@ -40,8 +37,6 @@ namespace UnityEngine
 			Array.Copy(data, 0, m_Data, offsetSamples * m_Channels, Math.Min(data.Length, Math.Max(0, m_Data.Length - offsetSamples * m_Channels)));
 			return true;
 		}
-		public bool LoadAudioData() { return true; }
-		public bool UnloadAudioData() { return true; }
 
 		// Builds a clip from RIFF/WAVE bytes (PCM 8/16/24/32-bit or float): null when the header is not WAV.
 		internal static AudioClip FromWav(string name, byte[] wav)
@@ -97,10 +92,7 @@ namespace UnityEngine
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
 		public float dopplerLevel = 1f;
-		public float panStereo;
 		public int priority = 128;
-		public bool bypassEffects;
-		public bool ignoreListenerPause;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
 		[NonSerialized] float m_Time;
 		[NonSerialized] bool m_Playing, m_Paused;
@@ -135,8 +127,6 @@ namespace UnityEngine
 		public void Stop() { m_Playing = false; m_Paused = false; m_Time = 0f; m_Delay = 0f; m_OneShots.Clear(); }
 		public void Pause() { if (m_Playing || m_OneShots.Count > 0) m_Paused = true; }
 		public void UnPause() { m_Paused = false; }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 
 		internal override void OnEnabledChanged(bool on)
 		{
@@ -146,7 +136,7 @@ namespace UnityEngine
 
 		internal override void EngineUpdate()
 		{
-			if (m_Paused || !enabled || AudioListener.pause && !ignoreListenerPause) return;
+			if (m_Paused || !enabled || AudioListener.pause) return;
 			float dt = Time.deltaTime;
 			for (int i = m_OneShots.Count - 1; i >= 0; i--) { m_OneShots[i] -= dt; if (m_OneShots[i] <= 0f) m_OneShots.RemoveAt(i); }
 			if (!m_Playing) return;

@@ -6,11 +6,6 @@ namespace UnityEngine
 		internal static Camera s_Main;
 		public float orthographicSize = 1f;
 		public bool orthographic = true;
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 
 		public static Camera main
 		{
@@ -32,10 +27,7 @@ namespace UnityEngine
 				return s_Main;
 			}
 		}
-		public static Camera current { get { return main; } }
 
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -50,9 +42,5 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3((p.x - c.x) / k + Screen.width / 2f, (p.y - c.y) / k + Screen.height / 2f, p.z - c.z);
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
-		public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -66,7 +65,7 @@ namespace UnityEngine
 	{
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 
-		class Invocation { public MonoBehaviour owner; public string method; public float time; public float repeat; }
+		class Invocation { public MonoBehaviour owner; public string method; public float time; }
 		static readonly List<Invocation> s_Invokes = new List<Invocation>();
 
 		internal static void Reset() { s_Coroutines.Clear(); s_Invokes.Clear(); }
@@ -144,17 +143,13 @@ namespace UnityEngine
 			foreach (Coroutine c in s_Coroutines.ToArray()) if (c.m_Owner == (object)owner) Stop(c);
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_Invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + Math.Max(0f, time), repeat = repeat });
+			s_Invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + Math.Max(0f, time) });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			s_Invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
 		internal static void RunInvokes()
 		{
@@ -162,7 +157,7 @@ namespace UnityEngine
 			{
 				if (i.owner.m_Destroyed) { s_Invokes.Remove(i); continue; }
 				if (Time.time < i.time || !s_Invokes.Contains(i)) continue;
-				if (i.repeat > 0f) i.time += i.repeat; else s_Invokes.Remove(i);
+				s_Invokes.Remove(i);
 				object r;
 				Messages.Invoke(i.owner, i.method, null, out r);
 			}

@@ -8,7 +8,7 @@ namespace UnityEngine
 		static readonly object s_Lock = new object();
 		public static bool isDebugBuild { get { return true; } }
 
-		static void Write(LogType type, string text, string stack)
+		static void Write(LogType type, string text)
 		{
 			lock (s_Lock)
 			{
@@ -16,25 +16,16 @@ namespace UnityEngine
 				else if (type == LogType.Warning) Console.Out.WriteLine("[Warning] " + text);
 				else Console.Error.WriteLine((type == LogType.Exception ? "[Exception] " : "[Error] ") + text);
 			}
-			Application.RaiseLog(text, stack ?? "", type);
 		}
 		static string Str(object o) { return o == null ? "Null" : o.ToString(); }
 
-		public static void Log(object message) { Write(LogType.Log, Str(message), null); }
-		public static void Log(object message, Object context) { Log(message); }
+		public static void Log(object message) { Write(LogType.Log, Str(message)); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { Write(LogType.Warning, Str(message), null); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, Str(message)); }
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogError(object message) { Write(LogType.Error, Str(message), null); }
-		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogError(object message) { Write(LogType.Error, Str(message)); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-		public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString(), exception.StackTrace); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void LogAssertion(object message) { Write(LogType.Assert, Str(message), null); }
-		public static void Assert(bool condition) { if (!condition) LogAssertion("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogAssertion(message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void Break() { }
+		public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString()); }
+		internal static void LogAssertion(object message) { Write(LogType.Assert, Str(message)); }
 	}
 }

@@ -77,7 +77,8 @@ namespace UnityEngine
 
 		public static void Run(float seconds)
 		{
-			int frames = Math.Max(1, (int)Math.Round(seconds / DefaultDeltaTime));
+			int frames = (int)Math.Round(seconds / DefaultDeltaTime);
+			if (frames == 0 && seconds > 0f) frames = 1;
 			for (int i = 0; i < frames; i++) Step();
 		}
 
@@ -107,7 +108,6 @@ namespace UnityEngine
 			Application.Reset();
 			Camera.s_Main = null;
 			Resources.ClearCache();
-			PlayerPrefs.Reset();
 			AssetBundle.UnloadAllAssetBundles(false);
 		}
 

@@ -43,8 +43,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool isStatic { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -119,7 +117,6 @@ namespace UnityEngine
 			foreach (Component c in m_Components) if (c.GetType().Name == type || c.GetType().FullName == type) return c;
 			return null;
 		}
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in m_Components) if (c is T) l.Add((T)(object)c); return l.ToArray(); }
 		public Component[] GetComponents(Type type) { return m_Components.FindAll(c => type.IsInstanceOfType(c)).ToArray(); }
 
@@ -159,23 +156,18 @@ namespace UnityEngine
 		}
 		void CollectInChildren(Type type, bool includeInactive, List<Component> into)
 		{
+			if (!includeInactive && !activeInHierarchy && !m_Template) return;
+			CollectBelow(type, includeInactive, into);
+		}
+		void CollectBelow(Type type, bool includeInactive, List<Component> into)
+		{
 			if (!includeInactive && !m_ActiveSelf) return;
 			foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) into.Add(c);
-			foreach (Transform child in m_Transform.m_Children) child.gameObject.CollectInChildren(type, includeInactive, into);
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
+			foreach (Transform child in m_Transform.m_Children) child.gameObject.CollectBelow(type, includeInactive, into);
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = activeInHierarchy && Messages.SendToObject(this, methodName, value);
@@ -184,21 +176,12 @@ namespace UnityEngine
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			bool received = false;
 			foreach (Component c in GetComponentsInChildren<Component>(false)) received |= Messages.Send(c, methodName, parameter);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-				if (t.gameObject.activeInHierarchy) received |= Messages.SendToObject(t.gameObject, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		// Active scene objects only; a name with '/' is matched as a path (leading '/' anchors at the root).
@@ -217,12 +200,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Scene.Objects) if (!go.m_Destroyed && go.activeInHierarchy && go.tag == tag) return go;
-			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Scene.Objects.FindAll(go => !go.m_Destroyed && go.activeInHierarchy && go.tag == tag).ToArray(); }
 	}
 }

@@ -10,11 +10,7 @@ namespace UnityEngine
 	{
 		public Shader shader;
 		public Texture mainTexture;
-		public Color color = Color.white;
-		public int renderQueue = -1;
 		public Material(Shader shader) { this.shader = shader; name = ""; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; renderQueue = source.renderQueue; name = source.name; }
-		public void SetTexture(string propertyName, Texture texture) { if (propertyName == "_MainTex") mainTexture = texture; }
-		public Texture GetTexture(string propertyName) { return propertyName == "_MainTex" ? mainTexture : null; }
+		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; name = source.name; }
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool m_Started;
-		public bool useGUILayout = true;
 
 		internal override void OnActivated()
 		{
@@ -36,25 +35,13 @@ namespace UnityEngine
 			}
 			return Scheduler.Start(this, routine);
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			object r;
-			Messages.Invoke(this, methodName, value, out r);
-			IEnumerator e = r as IEnumerator;
-			if (e == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return StartCoroutine(e);
-		}
 		public void StopCoroutine(Coroutine routine) { Scheduler.Stop(routine); }
 		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, routine); }
 		public void StopAllCoroutines() { Scheduler.StopAll(this); }
 
-		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

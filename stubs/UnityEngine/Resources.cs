@@ -19,13 +19,6 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public class ResourceRequest
-	{
-		public Object asset { get; internal set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-	}
-
 	public static class Resources
 	{
 		static readonly Dictionary<string, List<Object>> s_Cache = new Dictionary<string, List<Object>>();
@@ -51,9 +44,6 @@ namespace UnityEngine
 				return o;
 			}
 		}
-		public static ResourceRequest LoadAsync(string path) { return new ResourceRequest { asset = Load(path) }; }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest { asset = Load<T>(path) }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static object UnloadUnusedAssets() { return null; }
 	}
 

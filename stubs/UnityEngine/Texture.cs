@@ -5,24 +5,18 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14, ETC_RGB4 = 34, ETC2_RGBA8 = 47 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
 
 	public class Texture : Object
 	{
 		protected int m_Width, m_Height;
 		public virtual int width { get { return m_Width; } set { m_Width = value; } }
 		public virtual int height { get { return m_Height; } set { m_Height = value; } }
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public int anisoLevel = 1;
 	}
 
 	public class Texture2D : Texture
 	{
 		Color32[] m_Pixels;
 		TextureFormat m_Format;
-		bool m_Readable = true;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
@@ -30,7 +24,6 @@ namespace UnityEngine
 			m_Format = format;
 			Allocate(width, height);
 		}
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
 		// New textures hold Unity's uninitialised grey.
 		void Allocate(int w, int h)
@@ -45,13 +38,8 @@ namespace UnityEngine
 		public override int width { get { return m_Width; } set { throw new NotSupportedException("Texture2D.width is read-only"); } }
 		public override int height { get { return m_Height; } set { throw new NotSupportedException("Texture2D.height is read-only"); } }
 		public TextureFormat format { get { return m_Format; } }
-		public bool isReadable { get { return m_Readable; } }
-		public int mipmapCount { get { return 1; } }
-		public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.Fill(new Color32(255, 255, 255, 255)); return t; } }
-		public static Texture2D blackTexture { get { Texture2D t = new Texture2D(4, 4); t.Fill(new Color32(0, 0, 0, 255)); return t; } }
 		void Fill(Color32 c) { for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = c; }
 
-		void CheckReadable() { if (!m_Readable) throw new UnityException("Texture '" + name + "' is not readable, the texture memory can not be accessed from scripts."); }
 		Color32 Store(Color32 c)
 		{
 			if (m_Format == TextureFormat.RGB24 || m_Format == TextureFormat.RGB565) c.a = 255;
@@ -59,54 +47,36 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Color32[] GetPixels32() { CheckReadable(); return (Color32[])m_Pixels.Clone(); }
+		public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
 		public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
 		public void SetPixels32(Color32[] colors) { SetPixels32(colors, 0); }
 		public void SetPixels32(Color32[] colors, int miplevel)
 		{
-			CheckReadable();
 			if (colors == null || colors.Length != m_Pixels.Length) throw new ArgumentException("Texture2D.SetPixels32: size of data to be filled was larger than the size of data that was specified");
 			for (int i = 0; i < colors.Length; i++) m_Pixels[i] = Store(colors[i]);
 		}
-		public Color[] GetPixels() { CheckReadable(); return Array.ConvertAll(m_Pixels, c => (Color)c); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			CheckReadable();
-			Color[] r = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = m_Pixels[(y + j) * m_Width + x + i];
-			return r;
-		}
+		public Color[] GetPixels() { return Array.ConvertAll(m_Pixels, c => (Color)c); }
 		public void SetPixels(Color[] colors) { SetPixels32(Array.ConvertAll(colors, c => (Color32)c)); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			CheckReadable();
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) m_Pixels[(y + j) * m_Width + x + i] = Store(colors[j * blockWidth + i]);
-		}
 		public Color GetPixel(int x, int y)
 		{
-			CheckReadable();
 			if (m_Pixels.Length == 0) return Color.clear;
 			x = Mathf.Clamp(x, 0, m_Width - 1); y = Mathf.Clamp(y, 0, m_Height - 1);
 			return m_Pixels[y * m_Width + x];
 		}
 		public void SetPixel(int x, int y, Color color)
 		{
-			CheckReadable();
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
 			m_Pixels[y * m_Width + x] = Store(color);
 		}
 		public bool Resize(int width, int height) { Allocate(width, height); return true; }
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { m_Format = format; Allocate(width, height); return true; }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { if (makeNoLongerReadable) m_Readable = false; }
 		public void Compress(bool highQuality) { }
 
 		// Reads from the screen buffer, which holds opaque black here.
 		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
 		{
-			CheckReadable();
 			int sx = Mathf.Max(0, (int)source.x), sy = Mathf.Max(0, (int)source.y);
 			int ex = Mathf.Min(Screen.width, (int)source.xMax), ey = Mathf.Min(Screen.height, (int)source.yMax);
 			for (int y = sy; y < ey; y++)
@@ -119,7 +89,6 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG()
 		{
-			CheckReadable();
 			return Png.Encode(m_Pixels, m_Width, m_Height, m_Format != TextureFormat.RGB24 && m_Format != TextureFormat.RGB565);
 		}
 
@@ -130,7 +99,6 @@ namespace UnityEngine
 			if (!Png.TryDecode(data, out w, out h, out px, out alpha)) return false;
 			m_Width = w; m_Height = h; m_Pixels = px;
 			m_Format = alpha ? TextureFormat.RGBA32 : TextureFormat.RGB24;
-			m_Readable = !markNonReadable;
 			return true;
 		}
 
@@ -167,7 +135,6 @@ namespace UnityEngine
 					Array.Copy(t.m_Pixels, y * t.m_Width, m_Pixels, (py[i] + y) * W + px[i], t.m_Width);
 				rects[i] = new Rect((float)px[i] / W, (float)py[i] / H, (float)t.m_Width / W, (float)t.m_Height / H);
 			}
-			if (makeNoLongerReadable) m_Readable = false;
 			return rects;
 		}
 
@@ -186,11 +153,5 @@ namespace UnityEngine
 			}
 			return true;
 		}
-	}
-
-	public class UnityException : Exception
-	{
-		public UnityException() { }
-		public UnityException(string message) : base(message) { }
 	}
 }

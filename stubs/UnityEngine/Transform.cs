@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_Parent;
@@ -18,17 +16,15 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == (object)p) return true; return false; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == (object)m_Parent) return;
-			if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot parent a transform to its own child."); return; }
+			if (IsAncestorOf(p)) { Debug.LogError("Cannot parent a transform to its own child."); return; }
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			DetachFromParent();
@@ -43,6 +39,7 @@ namespace UnityEngine
 			}
 			if (m_GameObject != null) m_GameObject.RefreshActive();
 		}
+		bool IsAncestorOf(Transform t) { for (; t != null; t = t.m_Parent) if (t == (object)this) return true; return false; }
 		internal void DetachFromParent()
 		{
 			if (m_Parent != null) m_Parent.m_Children.Remove(this);
@@ -50,15 +47,6 @@ namespace UnityEngine
 		}
 		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true); }
 
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent == null) return;
-			m_Parent.m_Children.Remove(this);
-			m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		// Child by name or "a/b" path; inactive children are included.
 		public Transform Find(string n)
@@ -74,7 +62,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
 
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
@@ -99,9 +86,5 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { Vector3 d = p - position, s = lossyScale; return new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z)); }
-		public void Translate(Vector3 translation) { position += translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 	}
 }

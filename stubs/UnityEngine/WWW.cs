@@ -43,13 +43,11 @@ namespace UnityEngine
 		volatile bool m_Done;
 		string m_Error;
 		byte[] m_Bytes = new byte[0];
-		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		Texture2D m_Texture;
 		AudioClip m_Clip;
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
@@ -71,11 +69,6 @@ namespace UnityEngine
 					using (HttpResponseMessage resp = await s_Http.SendAsync(req).ConfigureAwait(false))
 					{
 						m_Bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-						Dictionary<string, string> rh = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-						rh["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-						foreach (var h in resp.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-						foreach (var h in resp.Content.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-						m_ResponseHeaders = rh;
 						if ((int)resp.StatusCode >= 400) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 					}
 				}
@@ -115,12 +108,9 @@ namespace UnityEngine
 		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
-		public float uploadProgress { get { return m_Done ? 1f : 0f; } }
-		public int bytesDownloaded { get { return m_Done ? m_Bytes.Length : 0; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? DecodeText(m_Bytes) : ""; } }
-		public Dictionary<string, string> responseHeaders { get { return m_Done ? m_ResponseHeaders : new Dictionary<string, string>(); } }
 		public Texture2D texture
 		{
 			get
@@ -130,8 +120,6 @@ namespace UnityEngine
 				return m_Texture;
 			}
 		}
-		public Texture2D textureNonReadable { get { return texture; } }
-		public void LoadImageIntoTexture(Texture2D tex) { if (m_Done) tex.LoadImage(m_Bytes); }
 		public AudioClip audioClip { get { return GetAudioClip(true, false, AudioType.UNKNOWN); } }
 		public AudioClip GetAudioClip() { return GetAudioClip(true, false, AudioType.UNKNOWN); }
 		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false, AudioType.UNKNOWN); }
@@ -149,7 +137,6 @@ namespace UnityEngine
 			}
 			return m_Clip;
 		}
-		public AssetBundle assetBundle { get { return m_Done && m_Error == null ? AssetBundle.LoadFromMemory(m_Bytes) : null; } }
 		public void Dispose() { }
 
 		internal static string DecodeText(byte[] b)
