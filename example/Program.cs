@@ -150,7 +150,8 @@ public static class Program
 
 	/// <summary>
 	/// Runs a Lua file with the game wraps registered and the Electric audio manager as `am`,
-	/// steps frames for two seconds, then calls its global after() if there is one.
+	/// runs two seconds of frames, calls its global after() if there is one, then two more and
+	/// finish(). The global touch(finger, x, y, phase) is the user's touch for one frame.
 	/// </summary>
 	static int RunLua(string file)
 	{
@@ -158,13 +159,17 @@ public static class Program
 		lua.Start();
 		LuaFramework_AudioManagerWrap.Register(lua);
 		BraveRix_Electric_HelperWrap.Register(lua);
+		lua.BeginStaticLibs("Host");
+		lua.RegFunction("touch", Touch);
+		lua.EndStaticLibs();
 		lua["am"] = LuaFramework.LuaHelper.GetAudioManager("Electric");
 		try
 		{
+			lua.DoString("touch = Host.touch");
 			lua.DoFile(Path.GetFullPath(file));
-			FrameRunner.Run(2f);
+			RunFrames(2);
 			lua.DoString("if after then after() end");
-			FrameRunner.Run(2f);
+			RunFrames(2);
 			lua.DoString("if finish then finish() end");
 		}
 		catch (Exception ex)
@@ -173,5 +178,34 @@ public static class Program
 			return 1;
 		}
 		return 0;
+	}
+
+	static void RunFrames(double seconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		double last = 0;
+		while (clock.Elapsed.TotalSeconds < seconds)
+		{
+			Thread.Sleep(1000 / 45);
+			double now = clock.Elapsed.TotalSeconds;
+			FrameRunner.Step((float)(now - last));
+			last = now;
+		}
+	}
+
+	[MonoPInvokeCallback(typeof(LuaCSFunction))]
+	static int Touch(IntPtr L)
+	{
+		try
+		{
+			Vector2 position = new Vector2((float)LuaDLL.luaL_checknumber(L, 2), (float)LuaDLL.luaL_checknumber(L, 3));
+			FrameRunner.Touch((int)LuaDLL.luaL_checknumber(L, 1), position, (TouchPhase)Enum.Parse(typeof(TouchPhase), ToLua.CheckString(L, 4)));
+			FrameRunner.Step();
+			return 0;
+		}
+		catch (Exception ex)
+		{
+			return LuaDLL.toluaL_exception(L, ex);
+		}
 	}
 }

@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using BraveRix.Electric;
 using LuaInterface;
 using UnityEngine;
@@ -16,8 +19,9 @@ namespace Tests
         /// <summary>
         /// A game folder under a temp streaming-assets folder: configs for stages 1 to 3 (a 1 s
         /// WAV and its rhythm each) and a bundle holding the prefab Stage1 with a Character child.
+        /// Returns the folder; it is also served over http (the music info's remote URLs).
         /// </summary>
-        static void MakeGame()
+        static string MakeGame()
         {
             string game = Path.Combine(TestWorld.DataRoot, "StreamingAssets", "Electric");
             Directory.CreateDirectory(Path.Combine(game, "Configs"));
@@ -36,6 +40,38 @@ namespace Tests
             using (ZipArchive zip = ZipFile.Open(Path.Combine(game, "Bundles", "stage1.bundle"), ZipArchiveMode.Create))
             using (StreamWriter w = new StreamWriter(zip.CreateEntry("Stage1.prefab").Open()))
                 w.Write("{\"name\":\"Stage1\",\"children\":[{\"name\":\"Character\"}]}");
+            return game;
+        }
+
+        /// <summary>
+        /// Serves the files of folder at the returned http://127.0.0.1:port/ until the listener stops.
+        /// </summary>
+        static string Serve(string folder, out HttpListener listener)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            HttpListener http = listener = new HttpListener();
+            http.Prefixes.Add(url);
+            http.Start();
+            new Thread(() =>
+            {
+                while (http.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerContext c = http.GetContext();
+                        string file = Path.Combine(folder, c.Request.Url.AbsolutePath.TrimStart('/'));
+                        byte[] body = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+                        c.Response.StatusCode = File.Exists(file) ? 200 : 404;
+                        c.Response.OutputStream.Write(body, 0, body.Length);
+                        c.Response.Close();
+                    }
+                    catch (Exception) { }
+                }
+            }) { IsBackground = true }.Start();
+            return url;
         }
 
         /// <summary>
@@ -69,10 +105,13 @@ namespace Tests
         public void LuaLoadsPlaysAndStagesThroughHelper()
         {
             TestWorld.Reset();
-            MakeGame();
+            HttpListener http;
+            string root = Serve(MakeGame(), out http);
+            using (http)
             using (LuaState lua = StartLua())
             {
-                lua.DoString("Helper.LoadConfigs('Configs', 'Configs', function() add('configs') end)");
+                lua["root"] = root + "Configs";
+                lua.DoString("Helper.LoadConfigs(root, root, function() add('configs') end)");
                 Assert.True(TestWorld.RunUntil(() => Log(lua).Contains("configs")));
 
                 lua.DoString(@"add('cache ' .. tostring(Helper.MusicHasLocalCache(1)))
@@ -146,10 +185,13 @@ namespace Tests
         public void OnlyTheNewestQueuedLoadCompletes()
         {
             TestWorld.Reset();
-            MakeGame();
+            HttpListener http;
+            string root = Serve(MakeGame(), out http);
+            using (http)
             using (LuaState lua = StartLua())
             {
-                lua.DoString("Helper.LoadConfigs('Configs', 'Configs', function() add('configs') end)");
+                lua["root"] = root + "Configs";
+                lua.DoString("Helper.LoadConfigs(root, root, function() add('configs') end)");
                 Assert.True(TestWorld.RunUntil(() => Log(lua).Contains("configs")));
                 lua.DoString(@"log = ''
                     for id = 1, 3 do Helper.MusicLoad(id, function() end, function() add('loaded ' .. id) end) end

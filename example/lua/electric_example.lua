@@ -2,6 +2,7 @@
 -- StreamingAssets/Electric: Configs/, Music/, Bundles/ (paths relative to that game folder).
 -- Run from the repo root: dotnet run --project example -- lua example/lua/electric_example.lua
 -- The host runs this file, steps 2 s of frames, calls after(), steps 2 s more, calls finish().
+-- On a fresh persistent-data folder (PERSISTENT_DATA=$(mktemp -d)) the first cache check is false.
 
 local function onset(type, time, rank, strength)
 	print(string.format("onset %s at %.2f rank %d strength %g", type, time, rank, strength))
@@ -26,7 +27,7 @@ local function playStage1()
 	-- Only onsets of rank >= 5 or strength in [20, 30] pass this filter.
 	Helper.MusicSetOnsetConfig(5, 20, 30)
 	listenerId = Helper.MusicAddListener(onset, beat)
-	print("listener id " .. listenerId)
+	print(string.format("listener id %d", listenerId))
 	Helper.MusicPlay(1)
 	print("MusicPlay(1) called")
 end

@@ -82,7 +82,7 @@ namespace LuaFramework
 
 		IEnumerator Load(string url, Action<WWW> onDone)
 		{
-			bool remote = url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
+			bool remote = url.Contains("://");
 			string local = remote ? CachePath(url) : Path.Combine(GameFolder, url);
 			bool download = remote && !File.Exists(local);
 			WWW www = new WWW(download ? url : "file://" + local);

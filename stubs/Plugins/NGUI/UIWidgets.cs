@@ -1,4 +1,4 @@
-// Stand-in for the NGUI plug-in: labels, inputs, toggles, textures, buttons, click events and the UI camera.
+// Stand-in for the NGUI plug-in: labels, inputs, toggles, textures, click events and the UI camera.
 using UnityEngine;
 
 public class UILabel : MonoBehaviour { public string text = ""; }
@@ -8,8 +8,6 @@ public class UIInput : MonoBehaviour { public string value = ""; }
 public class UIToggle : MonoBehaviour { public bool value; void OnClick() { value = !value; } }
 
 public class UITexture : MonoBehaviour { public Texture mainTexture; }
-
-public class UIButton : MonoBehaviour { public bool isEnabled = true; }
 
 public class UICamera : MonoBehaviour
 {
@@ -34,9 +32,4 @@ public class UIEventListener : MonoBehaviour
 public static class NGUITools
 {
 	public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
-
-	public static GameObject AddChild(GameObject parent, GameObject prefab)
-	{
-		return (GameObject)Object.Instantiate(prefab, parent != null ? parent.transform : null);
-	}
 }
