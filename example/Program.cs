@@ -22,6 +22,13 @@ public static class Program
 		FrameRunner.PersistentDataPath = Environment.GetEnvironmentVariable("PERSISTENT_DATA") ?? Path.Combine(baseDir, "PersistentData");
 		Directory.CreateDirectory(FrameRunner.PersistentDataPath);
 		LuaConst.luaResDir = FrameRunner.PersistentDataPath;
+		// Phone settings for a run: PHONE_<AndroidPhone field>=value, e.g. PHONE_IsRoot=true.
+		foreach (System.Collections.DictionaryEntry variable in Environment.GetEnvironmentVariables())
+		{
+			string name = (string)variable.Key;
+			System.Reflection.FieldInfo field = name.StartsWith("PHONE_") ? typeof(AndroidPhone).GetField(name.Substring(6)) : null;
+			if (field != null) field.SetValue(null, Convert.ChangeType(variable.Value, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+		}
 
 		if (args.Length >= 2 && args[0] == "lua")
 		{
