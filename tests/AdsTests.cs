@@ -10,15 +10,6 @@ namespace Tests
     [Collection("Engine")]
     public class AdsTests
     {
-        static void Boot()
-        {
-            TestWorld.Reset();
-            MobileAds.Reset();
-            TestWorld.StartServers();
-            TestWorld.BuildScene();
-            Assert.True(TestWorld.RunUntil(() => MGlobalController.CurrentState == GameStates.STATE_LOGINWINDOW));
-        }
-
         // The answer of a call that answers at once.
         static string Now(Action<Action<string>> call)
         {
@@ -27,26 +18,10 @@ namespace Tests
             return got;
         }
 
-        static string Answer(Action<Action<string>> call)
-        {
-            string got = "none";
-            call(e => got = e);
-            Assert.True(TestWorld.RunUntil(() => got != "none"));
-            return got;
-        }
-
-        static Tuple<string, int> Answer(Action<Action<string, int>> call)
-        {
-            Tuple<string, int> got = null;
-            call((e, n) => got = Tuple.Create(e, n));
-            Assert.True(TestWorld.RunUntil(() => got != null));
-            return got;
-        }
-
         [Fact]
         public void AdMobVideoBannerAndInterstitial()
         {
-            Boot();
+            TestWorld.StartToLogin();
             BannerView banner = (BannerView)typeof(GoogleAdsController).GetField("bannerView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MSingletonBehaviour<GoogleAdsController>.mInstance);
             Assert.Null(Now(cb => GoogleAdsController.LoadGoogleAds(cb, 1)));
             GoogleAdsController.ShowGoogleAds(null, 1);
@@ -60,11 +35,11 @@ namespace Tests
             Assert.True(TestWorld.RunUntil(() => Now(cb => GoogleAdsController.LoadGoogleAds(cb, 2)) == null));   // a new one after the close
 
             Assert.Null(Now(cb => GoogleAdsController.LoadGoogleAds(cb, 0)));
-            Assert.Equal(Tuple.Create<string, int>(null, 0), Answer(cb => GoogleAdsController.ShowGoogleAds(cb, 0)));
+            Assert.Equal(Tuple.Create<string, int>(null, 0), TestWorld.Answer<int>(cb => GoogleAdsController.ShowGoogleAds(cb, 0)));
             Assert.True(TestWorld.RunUntil(() => Now(cb => GoogleAdsController.LoadGoogleAds(cb, 0)) == null));
             MobileAds.CloseWithoutReward = true;
             MobileAds.NoFill = true;
-            Assert.Equal(Tuple.Create("error", 0), Answer(cb => GoogleAdsController.ShowGoogleAds(cb, 0)));
+            Assert.Equal(Tuple.Create("error", 0), TestWorld.Answer<int>(cb => GoogleAdsController.ShowGoogleAds(cb, 0)));
             FrameRunner.Run(0.5f);
             Assert.Equal("error!", Now(cb => GoogleAdsController.LoadGoogleAds(cb, 0)));   // the reload found no fill
         }
@@ -72,13 +47,13 @@ namespace Tests
         [Fact]
         public void TouTiaoAnswersFromThePhone()
         {
-            Boot();
-            Assert.Null(Answer(cb => TouTiaoController.LoadTouTiaoAds(cb, 0)));
+            TestWorld.StartToLogin();
+            Assert.Null(TestWorld.Answer(cb => TouTiaoController.LoadTouTiaoAds(cb, 0)));
             AndroidPhone.AdLoadFills = false;
-            Assert.Equal("error", Answer(cb => TouTiaoController.LoadTouTiaoAds(cb, 0)));
-            Assert.Equal(Tuple.Create<string, int>(null, 1), Answer(cb => TouTiaoController.ShowTouTiaoAds(cb, 0)));
+            Assert.Equal("error", TestWorld.Answer(cb => TouTiaoController.LoadTouTiaoAds(cb, 0)));
+            Assert.Equal(Tuple.Create<string, int>(null, 1), TestWorld.Answer<int>(cb => TouTiaoController.ShowTouTiaoAds(cb, 0)));
             AndroidPhone.AdWatched = false;
-            Assert.Equal(Tuple.Create("error", 1), Answer(cb => TouTiaoController.ShowTouTiaoAds(cb, 0)));
+            Assert.Equal(Tuple.Create("error", 1), TestWorld.Answer<int>(cb => TouTiaoController.ShowTouTiaoAds(cb, 0)));
             foreach (int kind in new[] { 1, 2 })
             {
                 Assert.Equal("error", Now(cb => TouTiaoController.LoadTouTiaoAds(cb, kind)));
@@ -91,15 +66,15 @@ namespace Tests
         [Fact]
         public void ZeusSdkLoadPlayAndClose()
         {
-            Boot();
+            TestWorld.StartToLogin();
             MCallSDKFunction sdk = MCallSDKFunction.getInstance();
             Assert.Null(Now(cb => sdk.Call_SDKLoadAds(cb, 0)));
             AndroidPhone.AdLoadAccepted = false;
             Assert.Equal("error", Now(cb => sdk.Call_SDKLoadAds(cb, 0)));
             Assert.Null(Now(cb => sdk.Call_SDKLoadAds(cb, 1)));
-            Assert.Equal(Tuple.Create<string, int>(null, 2), Answer(cb => sdk.Call_SDKPlayAds(cb, 0, 3)));
+            Assert.Equal(Tuple.Create<string, int>(null, 2), TestWorld.Answer<int>(cb => sdk.Call_SDKPlayAds(cb, 0, 3)));
             AndroidPhone.AdWatched = false;
-            Assert.Equal(Tuple.Create("error", 2), Answer(cb => sdk.Call_SDKPlayAds(cb, 0, 3)));
+            Assert.Equal(Tuple.Create("error", 2), TestWorld.Answer<int>(cb => sdk.Call_SDKPlayAds(cb, 0, 3)));
             Assert.Null(Now(cb => sdk.Call_SDKCloseAds(cb, 0)));
             Assert.Contains("CallCloseAds", AndroidPhone.Calls);
         }

@@ -12,44 +12,18 @@ namespace Tests
     {
         static MCallSDKFunction Sdk { get { return MCallSDKFunction.getInstance(); } }
 
-        // The whole start scene up to the login window: the phone's callback path is then alive.
-        static Servers.ServerHost Boot()
-        {
-            TestWorld.Reset();
-            Servers.ServerHost server = TestWorld.StartServers();
-            TestWorld.BuildScene();
-            Assert.True(TestWorld.RunUntil(() => MGlobalController.CurrentState == GameStates.STATE_LOGINWINDOW));
-            return server;
-        }
-
-        static string Answer(Action<Action<string>> call)
-        {
-            string got = "none";
-            call(e => got = e);
-            Assert.True(TestWorld.RunUntil(() => got != "none"));
-            return got;
-        }
-
-        static Tuple<string, T> Answer<T>(Action<Action<string, T>> call)
-        {
-            Tuple<string, T> got = null;
-            call((e, d) => got = Tuple.Create(e, d));
-            Assert.True(TestWorld.RunUntil(() => got != null));
-            return got;
-        }
-
         [Fact]
         public void LoginsGetThePhonesAccountAndEachResultGoesToTheWaitingLogin()
         {
-            Boot();
+            TestWorld.StartToLogin();
             foreach (Action<Action<string, MDataPlayerInfo>> login in new Action<Action<string, MDataPlayerInfo>>[] { Sdk.Call_SDKLogin, Sdk.Call_WeiXinLogin, Sdk.Call_QQLogin })
             {
                 AndroidPhone.SignedInAccount = new AndroidPhone.Account { UnionId = "u1", Nickname = "Nick", Sex = 1, HeadImgUrl = "http://img/1.png" };
-                Tuple<string, MDataPlayerInfo> ok = Answer(login);
+                Tuple<string, MDataPlayerInfo> ok = TestWorld.Answer(login);
                 Assert.Null(ok.Item1);
                 Assert.Equal(new object[] { "u1", "Nick", 1, "http://img/1.png" }, new object[] { ok.Item2.UnionID, ok.Item2.Nickname, ok.Item2.Sex, ok.Item2.HeadimgURL });
                 AndroidPhone.SignedInAccount = null;
-                Assert.Equal(Tuple.Create<string, MDataPlayerInfo>("error!", null), Answer(login));
+                Assert.Equal(Tuple.Create<string, MDataPlayerInfo>("error!", null), TestWorld.Answer(login));
             }
 
             // An SDK login waits (its request is out, no answer yet): a WeChat login's result finishes only the WeChat login,
@@ -59,7 +33,7 @@ namespace Tests
             Tuple<string, MDataPlayerInfo> sdk = null;
             Sdk.Call_SDKLogin((e, p) => sdk = Tuple.Create(e, p));
             int wxCalls = 0;
-            Assert.Equal("u2", Answer<MDataPlayerInfo>(cb => Sdk.Call_WeiXinLogin((e, p) => { wxCalls++; cb(e, p); })).Item2.UnionID);
+            Assert.Equal("u2", TestWorld.Answer<MDataPlayerInfo>(cb => Sdk.Call_WeiXinLogin((e, p) => { wxCalls++; cb(e, p); })).Item2.UnionID);
             FrameRunner.Run(0.5f);
             Assert.Null(sdk);
             GameObject.Find("MCallbackManager").SendMessage("OnCallBack", "{\"code\":\"12\",\"msg\":\"unionid={u3}\"}");
@@ -71,20 +45,20 @@ namespace Tests
         [Fact]
         public void SharesSendARealScreenshot()
         {
-            Boot();
+            TestWorld.StartToLogin();
             DateTime since = DateTime.Now.AddSeconds(-1);
-            string path = Answer(MUtils.CallScreenshot);
+            string path = TestWorld.Answer(MUtils.CallScreenshot);
             Assert.StartsWith(MCaptureHelper.PICTUREPATH, path);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(path).Take(4).ToArray());
 
-            Assert.Null(Answer(cb => Sdk.Call_WeiXinShare(0, 1, 1, "http://127.0.0.1/share", "title", "desc", "1", "2", cb)));
-            Assert.Null(Answer(cb => Sdk.Call_NativeShare(cb, 1)));
+            Assert.Null(TestWorld.Answer(cb => Sdk.Call_WeiXinShare(0, 1, 1, "http://127.0.0.1/share", "title", "desc", "1", "2", cb)));
+            Assert.Null(TestWorld.Answer(cb => Sdk.Call_NativeShare(cb, 1)));
             Assert.Contains("CallShare", AndroidPhone.Calls);
             Assert.Contains("CallNativeShare", AndroidPhone.Calls);
 
             // A missing file: the phone answers with an error.
             string missing = MCaptureHelper.PICTUREPATH + "missing.png";
-            Assert.Equal("error!", Answer(cb => MInterfaceCommon.mInstance.Execute_WeChatShare(0, 1, 1, "http://127.0.0.1/share", "title", "desc", "1", "2", missing, cb)));
+            Assert.Equal("error!", TestWorld.Answer(cb => MInterfaceCommon.mInstance.Execute_WeChatShare(0, 1, 1, "http://127.0.0.1/share", "title", "desc", "1", "2", missing, cb)));
             MBaseState state = null;
             Assert.True(MCallSDKAPI.GetInstance().Do_NativeShare(ref state, 1, missing));
             Assert.True(TestWorld.RunUntil(() => state.NetState != ENetState.NONE));
@@ -99,24 +73,24 @@ namespace Tests
         [Fact]
         public void LocationGivesThePhonesPlaceOrError()
         {
-            Boot();
+            TestWorld.StartToLogin();
             AndroidPhone.Longitude = "121.47";
             AndroidPhone.Latitude = "31.23";
             AndroidPhone.City = "Shanghai";
             AndroidPhone.Address = "People's Square";
-            Tuple<string, MDataMapInfo> got = Answer<MDataMapInfo>(Sdk.Call_StartLocation);
+            Tuple<string, MDataMapInfo> got = TestWorld.Answer<MDataMapInfo>(Sdk.Call_StartLocation);
             Assert.Null(got.Item1);
             Assert.Equal(new[] { "121.47", "31.23", "Shanghai", "People's Square" }, new[] { got.Item2.Longitude, got.Item2.Latitude, got.Item2.City, got.Item2.Address });
             AndroidPhone.LocationEnabled = false;
-            Assert.Equal(Tuple.Create<string, MDataMapInfo>("error!", null), Answer<MDataMapInfo>(Sdk.Call_StartLocation));
+            Assert.Equal(Tuple.Create<string, MDataMapInfo>("error!", null), TestWorld.Answer<MDataMapInfo>(Sdk.Call_StartLocation));
         }
 
         [Fact]
         public void MarketLogoutExitAndDeviceFactsReachThePhone()
         {
-            Boot();
+            TestWorld.StartToLogin();
             AndroidPhone.MarketAward = "award=5";
-            Assert.Null(Answer(cb => Sdk.Call_SDKGotoMarket(cb)));
+            Assert.Null(TestWorld.Answer(cb => Sdk.Call_SDKGotoMarket(cb)));
             Assert.Equal("award=5", MGlobalDefine.getInstance().MGameData.GotoMarketAward);
             Assert.True(Sdk.Call_SDKShowMarket());
             Assert.True(Sdk.Call_SDKLogout());
@@ -137,19 +111,19 @@ namespace Tests
         [Fact]
         public void PayValidateHasThreeOutcomes()
         {
-            Servers.ServerHost server = Boot();
+            Servers.ServerHost server = TestWorld.StartToLogin();
             AndroidPhone.InstalledPackages.Add("com.eg.android.AlipayGphone");
-            Assert.Null(Answer(Sdk.Call_WebPayValidate));
+            Assert.Null(TestWorld.Answer(Sdk.Call_WebPayValidate));
             AndroidPhone.InstalledPackages.Clear();
-            Assert.Equal("未检测到支付宝，请先安装支付宝！", Answer(Sdk.Call_WebPayValidate));
+            Assert.Equal("未检测到支付宝，请先安装支付宝！", TestWorld.Answer(Sdk.Call_WebPayValidate));
             server.PayValidateState = 0;
-            Assert.Equal("支付验证失败，请联系客服！", Answer(Sdk.Call_WebPayValidate));
+            Assert.Equal("支付验证失败，请联系客服！", TestWorld.Answer(Sdk.Call_WebPayValidate));
         }
 
         [Fact]
         public void WebPagesLoadFromTheServers()
         {
-            Boot();
+            TestWorld.StartToLogin();
             MGlobalData data = MGlobalDefine.getInstance().MGameData;
             Sdk.Call_OpenWebLinkURL("");
             Sdk.Call_OpenWebURL(true, "");

@@ -29,6 +29,7 @@ namespace Tests
         {
             FrameRunner.Reset();
             AndroidPhone.Reset();
+            GoogleMobileAds.Api.MobileAds.Reset();
             ResetStatics(typeof(MStartManager).Assembly);
             GameCenterSDK.MGlobalDefine.getInstance().MGameData = new GameCenterSDK.MGlobalData();
             if (!keepData || DataRoot == null)
@@ -112,6 +113,37 @@ namespace Tests
             }
             root.AddComponent<MStartManager>();
             return root;
+        }
+
+        /// <summary>
+        /// The whole start scene up to the login window: the phone's callback path is then alive.
+        /// </summary>
+        public static Servers.ServerHost StartToLogin()
+        {
+            Reset();
+            Servers.ServerHost host = StartServers();
+            BuildScene();
+            Assert.True(RunUntil(() => MGlobalController.CurrentState == GameStates.STATE_LOGINWINDOW));
+            return host;
+        }
+
+        /// <summary>
+        /// The answer of a call with a callback, after frames run until it comes.
+        /// </summary>
+        public static string Answer(Action<Action<string>> call)
+        {
+            string got = "none";
+            call(e => got = e);
+            Assert.True(RunUntil(() => got != "none"));
+            return got;
+        }
+
+        public static Tuple<string, T> Answer<T>(Action<Action<string, T>> call)
+        {
+            Tuple<string, T> got = null;
+            call((e, d) => got = Tuple.Create(e, d));
+            Assert.True(RunUntil(() => got != null));
+            return got;
         }
 
         public static bool RunUntil(Func<bool> cond, float seconds = 20f)
