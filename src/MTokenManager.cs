@@ -11,21 +11,15 @@ public class MTokenManager<T> where T : Component {
 	private bool mKeep;
 	private T mInstance;
 
-	/// <summary>
-	/// 界面层级（NGUI depth）
-	/// </summary>
-	public readonly int mDepth;
-
 	/// <param name="mParent">实例化的父节点</param>
 	/// <param name="mPrefab">预制体；为 null 时从 Resources 的 mPrefabPath 加载</param>
 	/// <param name="mPrefabPath">Resources 下的预制体路径</param>
-	/// <param name="mDepth">界面层级</param>
+	/// <param name="mDepth">界面层级（NGUI depth；此处不使用）</param>
 	/// <param name="mKeep">为真时隐藏后保留实例复用，否则隐藏即销毁</param>
 	public MTokenManager(GameObject mParent, GameObject mPrefab, string mPrefabPath, int mDepth, bool mKeep) {
 		this.mParent = mParent;
 		this.mPrefab = mPrefab;
 		this.mPrefabPath = mPrefabPath;
-		this.mDepth = mDepth;
 		this.mKeep = mKeep;
 	}
 

@@ -15,16 +15,10 @@ namespace UnityEngine
 		public static AssetBundle LoadFromFile(string path)
 		{
 			if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-			AssetBundle b = LoadFromMemory(File.ReadAllBytes(path));
-			if (b != null) b.name = Path.GetFileName(path);
-			return b;
-		}
-		public static AssetBundle LoadFromMemory(byte[] binary)
-		{
 			AssetBundle b = new AssetBundle();
 			try
 			{
-				using (ZipArchive zip = new ZipArchive(new MemoryStream(binary), ZipArchiveMode.Read))
+				using (ZipArchive zip = new ZipArchive(new MemoryStream(File.ReadAllBytes(path)), ZipArchiveMode.Read))
 					foreach (ZipArchiveEntry e in zip.Entries)
 					{
 						if (e.FullName.EndsWith("/")) continue;
@@ -33,7 +27,8 @@ namespace UnityEngine
 						b.m_Entries[e.FullName.Replace('\\', '/')] = ms.ToArray();
 					}
 			}
-			catch (InvalidDataException) { Debug.LogError("Failed to decompress data for the AssetBundle 'Memory'."); return null; }
+			catch (InvalidDataException) { Debug.LogError("Failed to decompress data for the AssetBundle '" + path + "'."); return null; }
+			b.name = Path.GetFileName(path);
 			s_Loaded.Add(b);
 			return b;
 		}
@@ -56,9 +51,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool Contains(string name) { return Resolve(name, null) != null; }
-		public string[] GetAllAssetNames() { return new List<string>(m_Entries.Keys).ConvertAll(k => k.ToLowerInvariant()).ToArray(); }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type)
 		{

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		internal static Camera s_Main;
 		public float orthographicSize = 1f;
-		public bool orthographic = true;
 
 		public static Camera main
 		{
@@ -35,12 +34,6 @@ namespace UnityEngine
 			float k = UnitsPerPixel;
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x - Screen.width / 2f) * k, c.y + (p.y - Screen.height / 2f) * k, c.z + p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			float k = UnitsPerPixel;
-			Vector3 c = transform.position;
-			return new Vector3((p.x - c.x) / k + Screen.width / 2f, (p.y - c.y) / k + Screen.height / 2f, p.z - c.z);
 		}
 	}
 }

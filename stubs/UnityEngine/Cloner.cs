@@ -11,7 +11,7 @@ namespace UnityEngine
 		static readonly object Skip = new object();
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position)
+		internal static Object Clone(Object original, Transform parent)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -27,8 +27,7 @@ namespace UnityEngine
 			GameObject root = CopyTree(srcGo, map, pairs, created);
 			root.name = srcGo.name + "(Clone)";
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map, 0);
-			if (parent != null) root.transform.SetParent(parent, worldSpace);
-			if (position.HasValue) root.transform.position = position.Value;
+			if (parent != null) root.transform.SetParent(parent, false);
 			foreach (GameObject go in created)
 			{
 				go.m_Template = false;

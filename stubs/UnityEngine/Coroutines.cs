@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: coroutines, yield instructions and the Invoke scheduler.
+// Stand-in for Unity's engine: coroutines and yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,39 +21,10 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_WaitUntil = -1f;
-		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < m_WaitUntil) return true;
-				m_WaitUntil = -1f;
-				return false;
-			}
-		}
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal IEnumerator m_Routine;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;
 		internal int m_WaitFrame;
@@ -65,14 +36,11 @@ namespace UnityEngine
 	{
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 
-		class Invocation { public MonoBehaviour owner; public string method; public float time; }
-		static readonly List<Invocation> s_Invokes = new List<Invocation>();
-
-		internal static void Reset() { s_Coroutines.Clear(); s_Invokes.Clear(); }
+		internal static void Reset() { s_Coroutines.Clear(); }
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine };
+			Coroutine c = new Coroutine { m_Owner = owner };
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			Advance(c);
@@ -134,33 +102,9 @@ namespace UnityEngine
 		}
 
 		internal static void Stop(Coroutine c) { if (c != null) { c.m_Done = true; s_Coroutines.Remove(c); } }
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in s_Coroutines.ToArray()) if (c.m_Owner == (object)owner && c.m_Routine == routine) Stop(c);
-		}
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in s_Coroutines.ToArray()) if (c.m_Owner == (object)owner) Stop(c);
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
-		{
-			s_Invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + Math.Max(0f, time) });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_Invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-		internal static void RunInvokes()
-		{
-			foreach (Invocation i in s_Invokes.ToArray())
-			{
-				if (i.owner.m_Destroyed) { s_Invokes.Remove(i); continue; }
-				if (Time.time < i.time || !s_Invokes.Contains(i)) continue;
-				s_Invokes.Remove(i);
-				object r;
-				Messages.Invoke(i.owner, i.method, null, out r);
-			}
 		}
 	}
 }

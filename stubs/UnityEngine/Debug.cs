@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		static readonly object s_Lock = new object();
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write(LogType type, string text)
 		{
@@ -22,10 +21,7 @@ namespace UnityEngine
 		public static void Log(object message) { Write(LogType.Log, Str(message)); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, Str(message)); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, Str(message)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString()); }
-		internal static void LogAssertion(object message) { Write(LogType.Assert, Str(message)); }
 	}
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -18,7 +17,6 @@ namespace UnityEngine
 		internal static volatile bool s_QuitRequested;
 
 		public static bool QuitRequested { get { return s_QuitRequested; } }
-		public static int FrameCount { get { return Time.frameCount; } }
 
 		internal static string PersistentDataPathOrDefault()
 		{
@@ -61,7 +59,6 @@ namespace UnityEngine
 				if (mb != null) { if (mb.m_Started && Live(mb)) Messages.Send(mb, "Update", null); }
 				else if (!c.m_Destroyed && c.m_GameObject.activeInHierarchy) c.EngineUpdate();
 			}
-			Scheduler.RunInvokes();
 			Scheduler.Resume(false);
 			foreach (Component c in comps)
 			{
@@ -103,8 +100,6 @@ namespace UnityEngine
 			s_QuitRequested = false;
 			Time.Reset();
 			Input.Reset();
-			Screen.width = 1280;
-			Screen.height = 720;
 			Application.Reset();
 			Camera.s_Main = null;
 			Resources.ClearCache();
@@ -112,9 +107,7 @@ namespace UnityEngine
 		}
 
 		public static void KeyDown(KeyCode key) { Input.PressKey(key); }
-		public static void SetMouse(Vector3 position, bool buttonDown) { Input.SetMouse(position, buttonDown); }
 		public static void Touch(int fingerId, Vector2 position, TouchPhase phase) { Input.AddTouch(fingerId, position, phase); }
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		public static IEnumerable<GameObject> RootObjects
 		{

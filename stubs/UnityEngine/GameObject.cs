@@ -16,12 +16,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool template)
 		{
 			this.name = name;
@@ -91,9 +86,6 @@ namespace UnityEngine
 				return null;
 			}
 			if (type == typeof(Transform)) return m_Transform;
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
 			Component c;
 			try { c = AddComponentRaw(type); }
 			catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
@@ -112,15 +104,7 @@ namespace UnityEngine
 			foreach (Component c in m_Components) if (c is T) return (T)(object)c;
 			return default(T);
 		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components) if (c.GetType().Name == type || c.GetType().FullName == type) return c;
-			return null;
-		}
-		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in m_Components) if (c is T) l.Add((T)(object)c); return l.ToArray(); }
-		public Component[] GetComponents(Type type) { return m_Components.FindAll(c => type.IsInstanceOfType(c)).ToArray(); }
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy && !m_Template) return default(T);
@@ -134,25 +118,11 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			List<Component> l = new List<Component>();
-			CollectInChildren(type, includeInactive, l);
-			return l.Count > 0 ? l[0] : null;
-		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<Component> l = new List<Component>();
 			CollectInChildren(typeof(T), includeInactive, l);
 			return l.ConvertAll(c => (T)(object)c).ToArray();
-		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> l = new List<Component>();
-			CollectInChildren(type, includeInactive, l);
-			return l.ToArray();
 		}
 		void CollectInChildren(Type type, bool includeInactive, List<Component> into)
 		{
@@ -173,15 +143,6 @@ namespace UnityEngine
 			bool received = activeInHierarchy && Messages.SendToObject(this, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (Component c in GetComponentsInChildren<Component>(false)) received |= Messages.Send(c, methodName, parameter);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		// Active scene objects only; a name with '/' is matched as a path (leading '/' anchors at the root).

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Input (keys, mouse, touches fed by FrameRunner), KeyCode, Touch.
+// Stand-in for Unity's engine: Input (keys, touches fed by FrameRunner), KeyCode, Touch.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,10 +9,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -39,51 +35,26 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_Released = new HashSet<KeyCode>();
 		static readonly List<Touch> s_Touches = new List<Touch>();
 
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static Vector3 mousePosition { get; private set; }
-		public static int touchCount { get { return s_Touches.Count; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 		public static Touch[] touches { get { return s_Touches.ToArray(); } }
 
-		// Host feeding (FrameRunner): a key press is down and held for the next frame, then up on the frame after.
-		internal static void PressKey(KeyCode key) { s_Down.Add(key); s_Held.Add(key); s_Released.Add(key); }
-		internal static void SetMouse(Vector3 position, bool buttonDown)
-		{
-			mousePosition = position;
-			bool held = s_Held.Contains(KeyCode.Mouse0) && !s_Released.Contains(KeyCode.Mouse0);
-			if (buttonDown && !held) { s_Down.Add(KeyCode.Mouse0); s_Held.Add(KeyCode.Mouse0); s_Released.Remove(KeyCode.Mouse0); }
-			else if (!buttonDown && held) { s_Up.Add(KeyCode.Mouse0); s_Held.Remove(KeyCode.Mouse0); }
-			else if (buttonDown) s_Released.Remove(KeyCode.Mouse0);
-		}
+		// Host feeding (FrameRunner): a key press is down for the next frame.
+		internal static void PressKey(KeyCode key) { s_Down.Add(key); }
 		internal static void AddTouch(int fingerId, Vector2 position, TouchPhase phase)
 		{
-			Vector2 delta = Vector2.zero;
-			foreach (Touch old in s_Touches) if (old.fingerId == fingerId) delta = position - old.position;
 			s_Touches.RemoveAll(t => t.fingerId == fingerId);
-			s_Touches.Add(new Touch { fingerId = fingerId, position = position, rawPosition = position, deltaPosition = delta, phase = phase, tapCount = 1 });
+			s_Touches.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
 		}
 		internal static void EndFrame()
 		{
 			s_Down.Clear();
-			s_Up.Clear();
-			foreach (KeyCode k in s_Released) { s_Held.Remove(k); s_Up.Add(k); }
-			s_Released.Clear();
 			s_Touches.Clear();
 		}
 		internal static void Reset()
 		{
-			s_Down.Clear(); s_Held.Clear(); s_Up.Clear(); s_Released.Clear(); s_Touches.Clear();
-			mousePosition = Vector3.zero;
+			s_Down.Clear(); s_Touches.Clear();
 		}
 	}
 }

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -39,7 +38,7 @@ namespace UnityEngine
 			Type e = ElementType(t);
 			if (e != null) return ElementType(e) == null && Supported(e);
 			if (typeof(Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t)) return false;
-			if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Quaternion) || t == typeof(Color) || t == typeof(Color32)) return true;
+			if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Quaternion) || t == typeof(Color32)) return true;
 			return t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !t.IsGenericTypeDefinition;
 		}
 
@@ -50,12 +49,6 @@ namespace UnityEngine
 			if (type == null) throw new ArgumentNullException("type");
 			object obj = type.IsValueType ? Activator.CreateInstance(type) : Create(type);
 			return Overwrite(json, obj);
-		}
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			if (string.IsNullOrEmpty(json)) return;
-			if (objectToOverwrite == null) throw new ArgumentNullException("objectToOverwrite");
-			Overwrite(json, objectToOverwrite);
 		}
 
 		static object Create(Type type)
@@ -157,86 +150,6 @@ namespace UnityEngine
 			if (t == typeof(string)) return "";
 			if (t.IsValueType) return Activator.CreateInstance(t);
 			return ElementType(t) == null && Supported(t) ? Activator.CreateInstance(t, true) : null;
-		}
-
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			if (obj == null) return "";
-			Type t = obj.GetType();
-			if (t.IsPrimitive || t == typeof(string) || t.IsEnum || ElementType(t) != null) throw new ArgumentException("JsonUtility.ToJson does not support engine types or primitive types.");
-			StringBuilder sb = new StringBuilder();
-			WriteObject(sb, obj, t, prettyPrint, 0, 0);
-			return sb.ToString();
-		}
-
-		static void NewLine(StringBuilder sb, bool pretty, int indent) { if (pretty) { sb.Append('\n'); sb.Append(' ', indent * 4); } }
-
-		static void WriteObject(StringBuilder sb, object obj, Type t, bool pretty, int indent, int depth)
-		{
-			sb.Append('{');
-			List<FieldInfo> fields = SerializedFields(t);
-			for (int i = 0; i < fields.Count; i++)
-			{
-				if (i > 0) sb.Append(',');
-				NewLine(sb, pretty, indent + 1);
-				WriteString(sb, fields[i].Name);
-				sb.Append(pretty ? ": " : ":");
-				WriteValue(sb, fields[i].GetValue(obj), fields[i].FieldType, pretty, indent + 1, depth + 1);
-			}
-			if (fields.Count > 0) NewLine(sb, pretty, indent);
-			sb.Append('}');
-		}
-
-		static void WriteValue(StringBuilder sb, object v, Type t, bool pretty, int indent, int depth)
-		{
-			if (t == typeof(string)) { WriteString(sb, (string)v ?? ""); return; }
-			if (t == typeof(bool)) { sb.Append((bool)v ? "true" : "false"); return; }
-			if (t == typeof(char)) { sb.Append((int)(char)v); return; }
-			if (t.IsEnum) { sb.Append(Convert.ToInt64(v, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)); return; }
-			if (t == typeof(float)) { sb.Append(((float)v).ToString("R", CultureInfo.InvariantCulture)); return; }
-			if (t == typeof(double)) { sb.Append(((double)v).ToString("R", CultureInfo.InvariantCulture)); return; }
-			if (t.IsPrimitive || t == typeof(decimal)) { sb.Append(Convert.ToString(v, CultureInfo.InvariantCulture)); return; }
-			Type et = ElementType(t);
-			if (et != null)
-			{
-				sb.Append('[');
-				IList l = (IList)v;
-				int n = l == null ? 0 : l.Count;
-				for (int i = 0; i < n; i++)
-				{
-					if (i > 0) sb.Append(',');
-					NewLine(sb, pretty, indent + 1);
-					WriteValue(sb, l[i], et, pretty, indent + 1, depth + 1);
-				}
-				if (n > 0) NewLine(sb, pretty, indent);
-				sb.Append(']');
-				return;
-			}
-			if (v == null) { if (depth > 10) { sb.Append("{}"); return; } v = Activator.CreateInstance(t, true); }
-			WriteObject(sb, v, t, pretty, indent, depth);
-		}
-
-		static void WriteString(StringBuilder sb, string s)
-		{
-			sb.Append('"');
-			foreach (char c in s)
-			{
-				switch (c)
-				{
-					case '"': sb.Append("\\\""); break;
-					case '\\': sb.Append("\\\\"); break;
-					case '\n': sb.Append("\\n"); break;
-					case '\r': sb.Append("\\r"); break;
-					case '\t': sb.Append("\\t"); break;
-					case '\b': sb.Append("\\b"); break;
-					case '\f': sb.Append("\\f"); break;
-					default:
-						if (c < 0x20) sb.Append("\\u").Append(((int)c).ToString("x4")); else sb.Append(c);
-						break;
-				}
-			}
-			sb.Append('"');
 		}
 	}
 }

@@ -8,9 +8,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Texture mainTexture;
-		public Material(Shader shader) { this.shader = shader; name = ""; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; name = source.name; }
+		public Material(Shader shader) { name = ""; }
 	}
 }

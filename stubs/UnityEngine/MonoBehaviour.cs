@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: MonoBehaviour (script messages, coroutines, Invoke).
+// Stand-in for Unity's engine: MonoBehaviour (script messages, coroutines).
 using System;
 using System.Collections;
 
@@ -35,13 +35,7 @@ namespace UnityEngine
 			}
 			return Scheduler.Start(this, routine);
 		}
-		public void StopCoroutine(Coroutine routine) { Scheduler.Stop(routine); }
-		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, routine); }
 		public void StopAllCoroutines() { Scheduler.StopAll(this); }
-
-		public void Invoke(string methodName, float time) { Scheduler.AddInvoke(this, methodName, time); }
-		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -11,11 +10,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] m_Bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text { get { return WWW.DecodeText(m_Bytes); } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -26,7 +22,6 @@ namespace UnityEngine
 		internal static void ClearCache() { lock (s_Cache) s_Cache.Clear(); }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			lock (s_Cache)
@@ -44,7 +39,6 @@ namespace UnityEngine
 				return o;
 			}
 		}
-		public static object UnloadUnusedAssets() { return null; }
 	}
 
 	// Shared by Resources and AssetBundle: turns asset files into engine objects.

@@ -85,7 +85,6 @@ namespace UnityEngine
 			if (mb != null)
 			{
 				mb.StopAllCoroutines();
-				mb.CancelInvoke();
 				if (mb.m_Awoken) Messages.Send(mb, "OnDestroy", null);
 			}
 			c.m_Destroyed = true;

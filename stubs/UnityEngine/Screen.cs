@@ -3,9 +3,8 @@ namespace UnityEngine
 {
 	public static class Screen
 	{
-		public static int width { get; internal set; } = 1280;
-		public static int height { get; internal set; } = 720;
-		public static float dpi { get { return 320f; } }
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
 	}
 
 	public static class QualitySettings

@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine: Texture and Texture2D with real pixel arrays (PNG, ReadPixels, PackTextures).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -37,7 +36,6 @@ namespace UnityEngine
 
 		public override int width { get { return m_Width; } set { throw new NotSupportedException("Texture2D.width is read-only"); } }
 		public override int height { get { return m_Height; } set { throw new NotSupportedException("Texture2D.height is read-only"); } }
-		public TextureFormat format { get { return m_Format; } }
 		void Fill(Color32 c) { for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = c; }
 
 		Color32 Store(Color32 c)
@@ -48,29 +46,13 @@ namespace UnityEngine
 		}
 
 		public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
-		public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
 		public void SetPixels32(Color32[] colors) { SetPixels32(colors, 0); }
 		public void SetPixels32(Color32[] colors, int miplevel)
 		{
 			if (colors == null || colors.Length != m_Pixels.Length) throw new ArgumentException("Texture2D.SetPixels32: size of data to be filled was larger than the size of data that was specified");
 			for (int i = 0; i < colors.Length; i++) m_Pixels[i] = Store(colors[i]);
 		}
-		public Color[] GetPixels() { return Array.ConvertAll(m_Pixels, c => (Color)c); }
-		public void SetPixels(Color[] colors) { SetPixels32(Array.ConvertAll(colors, c => (Color32)c)); }
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Pixels.Length == 0) return Color.clear;
-			x = Mathf.Clamp(x, 0, m_Width - 1); y = Mathf.Clamp(y, 0, m_Height - 1);
-			return m_Pixels[y * m_Width + x];
-		}
-		public void SetPixel(int x, int y, Color color)
-		{
-			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
-			m_Pixels[y * m_Width + x] = Store(color);
-		}
-		public bool Resize(int width, int height) { Allocate(width, height); return true; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public void Compress(bool highQuality) { }
 
 		// Reads from the screen buffer, which holds opaque black here.
@@ -102,7 +84,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public Rect[] PackTextures(Texture2D[] textures, int padding) { return PackTextures(textures, padding, 2048, false); }
 		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize) { return PackTextures(textures, padding, maximumAtlasSize, false); }
 		// Shelf packing (tallest first); the atlas doubles its smaller side until all fit or maximumAtlasSize is reached.
 		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize, bool makeNoLongerReadable)

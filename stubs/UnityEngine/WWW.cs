@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: WWW (http:// via HttpClient, file:// and plain paths from disk, on background tasks) and WWWForm.
+// Stand-in for Unity's engine: WWW (http:// via HttpClient, file:// and plain paths from disk, on background tasks).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,30 +9,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWWForm
-	{
-		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public Dictionary<string, string> headers
-		{
-			get { Dictionary<string, string> h = new Dictionary<string, string>(); h["Content-Type"] = "application/x-www-form-urlencoded"; return h; }
-		}
-		public byte[] data
-		{
-			get
-			{
-				StringBuilder sb = new StringBuilder();
-				foreach (KeyValuePair<string, string> f in m_Fields)
-				{
-					if (sb.Length > 0) sb.Append('&');
-					sb.Append(WWW.EscapeURL(f.Key)).Append('=').Append(WWW.EscapeURL(f.Value));
-				}
-				return Encoding.UTF8.GetBytes(sb.ToString());
-			}
-		}
-	}
-
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient s_Http = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
@@ -46,26 +22,20 @@ namespace UnityEngine
 		Texture2D m_Texture;
 		AudioClip m_Clip;
 
-		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		public WWW(string url)
 		{
 			m_Url = url;
 			Interlocked.Increment(ref s_Pending);
-			Task.Run(() => Fetch(url, postData, headers));
+			Task.Run(() => Fetch(url));
 		}
 
-		async Task Fetch(string url, byte[] postData, Dictionary<string, string> headers)
+		async Task Fetch(string url)
 		{
 			try
 			{
 				if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
 				{
-					HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
-					if (postData != null) req.Content = new ByteArrayContent(postData);
-					if (headers != null)
-						foreach (KeyValuePair<string, string> h in headers)
-							if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null) req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Get, url);
 					using (HttpResponseMessage resp = await s_Http.SendAsync(req).ConfigureAwait(false))
 					{
 						m_Bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
@@ -106,8 +76,6 @@ namespace UnityEngine
 
 		public override bool keepWaiting { get { return !m_Done; } }
 		public string url { get { return m_Url; } }
-		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? DecodeText(m_Bytes) : ""; } }
@@ -120,10 +88,7 @@ namespace UnityEngine
 				return m_Texture;
 			}
 		}
-		public AudioClip audioClip { get { return GetAudioClip(true, false, AudioType.UNKNOWN); } }
 		public AudioClip GetAudioClip() { return GetAudioClip(true, false, AudioType.UNKNOWN); }
-		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false, AudioType.UNKNOWN); }
-		public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD, stream, AudioType.UNKNOWN); }
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
 		{
 			if (!m_Done || m_Error != null) return null;

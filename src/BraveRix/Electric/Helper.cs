@@ -36,7 +36,6 @@ namespace BraveRix.Electric
         public class StageInfo
         {
             public int stageId;
-            public string name;
         }
 
         [Serializable]

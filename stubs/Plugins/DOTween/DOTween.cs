@@ -15,7 +15,6 @@ namespace DG.Tweening
 		internal TweenCallback onComplete;
 		bool active = true;
 
-		public bool IsActive() { return active; }
 		public void Kill() { active = false; }
 
 		// Returns false once done.

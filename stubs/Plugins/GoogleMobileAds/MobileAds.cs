@@ -12,30 +12,25 @@ namespace GoogleMobileAds.Api
 		public static bool CloseWithoutReward;   // a shown reward video closes without OnAdRewarded
 		public static string RewardType = "coins";
 		public static double RewardAmount = 10;
-		public static string AppId;              // last Initialize argument
-		public static bool PauseOnBackground;
 
-		public static void Initialize(string appId) { AppId = appId; }
-		public static void SetiOSAppPauseOnBackground(bool pause) { PauseOnBackground = pause; }
+		public static void Initialize(string appId) { }
+		public static void SetiOSAppPauseOnBackground(bool pause) { }
 
 		public static void Reset()
 		{
-			NoFill = CloseWithoutReward = PauseOnBackground = false;
+			NoFill = CloseWithoutReward = false;
 			RewardType = "coins";
 			RewardAmount = 10;
-			AppId = null;
 			RewardBasedVideoAd.s_Instance = null;
 		}
 	}
 
 	public class AdRequest
 	{
-		public readonly List<string> TestDevices = new List<string>();
-
 		public class Builder
 		{
 			readonly AdRequest request = new AdRequest();
-			public Builder AddTestDevice(string deviceId) { request.TestDevices.Add(deviceId); return this; }
+			public Builder AddTestDevice(string deviceId) { return this; }
 			public AdRequest Build() { return request; }
 		}
 	}
@@ -44,7 +39,7 @@ namespace GoogleMobileAds.Api
 
 	public enum AdPosition { Bottom }
 
-	public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } }
+	public class AdFailedToLoadEventArgs : EventArgs { }
 
 	public class Reward : EventArgs
 	{
@@ -65,7 +60,7 @@ namespace GoogleMobileAds.Api
 		{
 			Later(() =>
 			{
-				if (MobileAds.NoFill) { if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" }); }
+				if (MobileAds.NoFill) { if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs()); }
 				else { loaded = true; Raise(OnAdLoaded); }
 			});
 		}

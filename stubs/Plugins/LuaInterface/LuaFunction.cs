@@ -1,11 +1,10 @@
 // Stand-in for ToLua's LuaInterface: LuaFunction and LuaTable (C# handles on Lua values).
-using System;
 using KeraLua;
 
 namespace LuaInterface
 {
-	/// <summary>A Lua value held in the registry until Dispose.</summary>
-	public abstract class LuaRef : IDisposable
+	/// <summary>A Lua value held in the registry.</summary>
+	public abstract class LuaRef
 	{
 		internal readonly LuaState mState;
 		internal int mRef;
@@ -14,13 +13,6 @@ namespace LuaInterface
 		{
 			mState = state;
 			mRef = reference;
-		}
-
-		public void Dispose()
-		{
-			if (mRef != 0 && mState.L != null)
-				mState.L.Unref(LuaRegistry.Index, mRef);
-			mRef = 0;
 		}
 	}
 

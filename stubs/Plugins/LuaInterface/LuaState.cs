@@ -23,7 +23,7 @@ namespace LuaInterface
 	/// so the error is catchable with pcall and carries the caller's "chunk:line:" position.
 	/// Lua's print writes a line to the console. C# values pushed to Lua: null is nil, bool, numbers,
 	/// string, LuaFunction/LuaTable, anything else as userdata. Lua values read back: nil is null,
-	/// numbers are double, tables and functions are LuaTable / LuaFunction (Dispose them), userdata is the object.
+	/// numbers are double, tables and functions are LuaTable / LuaFunction, userdata is the object.
 	/// </summary>
 	public class LuaState : IDisposable
 	{

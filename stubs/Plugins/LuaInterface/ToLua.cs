@@ -125,7 +125,6 @@ namespace LuaInterface
 	public static class TypeChecker
 	{
 		public static bool CheckTypes<T1>(IntPtr L, int pos) { return Fits(L, pos, typeof(T1)); }
-		public static bool CheckTypes<T1, T2>(IntPtr L, int pos) { return Fits(L, pos, typeof(T1), typeof(T2)); }
 		public static bool CheckTypes<T1, T2, T3>(IntPtr L, int pos) { return Fits(L, pos, typeof(T1), typeof(T2), typeof(T3)); }
 		public static bool CheckTypes<T1, T2, T3, T4>(IntPtr L, int pos) { return Fits(L, pos, typeof(T1), typeof(T2), typeof(T3), typeof(T4)); }
 		public static bool CheckTypes<T1, T2, T3, T4, T5>(IntPtr L, int pos) { return Fits(L, pos, typeof(T1), typeof(T2), typeof(T3), typeof(T4), typeof(T5)); }

@@ -6,17 +6,15 @@ public class UIAtlas : MonoBehaviour
 {
 	public Material spriteMaterial;
 	public List<UISpriteData> spriteList = new List<UISpriteData>();
-	public int changeCount;   // counts MarkAsChanged calls
 
 	public void SortAlphabetically() { spriteList.Sort((a, b) => string.CompareOrdinal(a.name, b.name)); }
-	public void MarkAsChanged() { changeCount++; }
+	public void MarkAsChanged() { }
 }
 
 public class UISpriteData
 {
 	public string name;
 	public int x, y, width, height;
-	public int borderLeft, borderRight, borderTop, borderBottom;
 	public int paddingLeft, paddingRight, paddingTop, paddingBottom;
 
 	public void SetPadding(int left, int bottom, int right, int top)
@@ -28,7 +26,6 @@ public class UISpriteData
 	{
 		name = sd.name;
 		x = sd.x; y = sd.y; width = sd.width; height = sd.height;
-		borderLeft = sd.borderLeft; borderRight = sd.borderRight; borderTop = sd.borderTop; borderBottom = sd.borderBottom;
 		paddingLeft = sd.paddingLeft; paddingRight = sd.paddingRight; paddingTop = sd.paddingTop; paddingBottom = sd.paddingBottom;
 	}
 }

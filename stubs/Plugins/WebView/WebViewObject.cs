@@ -17,8 +17,6 @@ public class WebViewObject : MonoBehaviour
 
 	public void Init(Action<string> ld, Action<string> err) { onLoaded = ld; onError = err; }
 
-	public void LoadURL(string url) { LoadURL(url, null); }
-
 	// POSTs postData as form data when it is not empty, else GETs. ld(url) on 2xx, else err(status code or error message).
 	public void LoadURL(string url, string postData)
 	{
