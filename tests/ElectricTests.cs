@@ -101,6 +101,13 @@ namespace Tests
             return (string)lua["log"];
         }
 
+        static void LoadConfigs(LuaState lua, string root)
+        {
+            lua["root"] = root + "Configs";
+            lua.DoString("Helper.LoadConfigs(root, root, function() add('configs') end)");
+            Assert.True(TestWorld.RunUntil(() => Log(lua).Contains("configs")));
+        }
+
         [Fact]
         public void LuaLoadsPlaysAndStagesThroughHelper()
         {
@@ -110,9 +117,7 @@ namespace Tests
             using (http)
             using (LuaState lua = StartLua())
             {
-                lua["root"] = root + "Configs";
-                lua.DoString("Helper.LoadConfigs(root, root, function() add('configs') end)");
-                Assert.True(TestWorld.RunUntil(() => Log(lua).Contains("configs")));
+                LoadConfigs(lua, root);
 
                 lua.DoString(@"add('cache ' .. tostring(Helper.MusicHasLocalCache(1)))
                     add('load ' .. tostring(Helper.MusicLoad(1, function(p) add('p' .. p) end, function() add('loaded') end)))
@@ -190,9 +195,7 @@ namespace Tests
             using (http)
             using (LuaState lua = StartLua())
             {
-                lua["root"] = root + "Configs";
-                lua.DoString("Helper.LoadConfigs(root, root, function() add('configs') end)");
-                Assert.True(TestWorld.RunUntil(() => Log(lua).Contains("configs")));
+                LoadConfigs(lua, root);
                 lua.DoString(@"log = ''
                     for id = 1, 3 do Helper.MusicLoad(id, function() end, function() add('loaded ' .. id) end) end
                     add(tostring(Helper.MusicIsLoading(1)) .. ' ' .. tostring(Helper.MusicIsLoading(3)))");
