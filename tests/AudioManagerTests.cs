@@ -25,8 +25,8 @@ namespace Tests
             FrameRunner.PersistentDataPath = Path.Combine(root, "data");
             string audio = Path.Combine(root, "StreamingAssets", "Electric", "Audio");
             Directory.CreateDirectory(audio);
-            WriteWav(Path.Combine(audio, "bgm.wav"), 2f);
-            WriteWav(Path.Combine(audio, "hit.wav"), 1f);
+            File.WriteAllBytes(Path.Combine(audio, "bgm.wav"), TestWorld.Wav(16000));
+            File.WriteAllBytes(Path.Combine(audio, "hit.wav"), TestWorld.Wav(8000));
             AudioManager.SetMusicSwitchState(true);
             AudioManager.SetSoundSwitchState(true);
             AudioManager.SetMusicVolume(1f);
@@ -41,18 +41,6 @@ namespace Tests
         public void Dispose()
         {
             lua.Dispose();
-        }
-
-        // 8 kHz mono 8-bit PCM
-        static void WriteWav(string path, float seconds)
-        {
-            int n = (int)(8000 * seconds);
-            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
-            {
-                w.Write("RIFF".ToCharArray()); w.Write(36 + n); w.Write("WAVEfmt ".ToCharArray());
-                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
-                w.Write("data".ToCharArray()); w.Write(n); w.Write(Enumerable.Repeat((byte)128, n).ToArray());
-            }
         }
 
         AudioSource[] Playing()

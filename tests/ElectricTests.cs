@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using BraveRix.Electric;
@@ -31,7 +30,7 @@ namespace Tests
             StringBuilder musics = new StringBuilder();
             for (int id = 1; id <= 3; id++)
             {
-                File.WriteAllBytes(Path.Combine(game, "Music", "s" + id + ".wav"), Wav(8000));
+                File.WriteAllBytes(Path.Combine(game, "Music", "s" + id + ".wav"), TestWorld.Wav(8000));
                 File.WriteAllText(Path.Combine(game, "Music", "s" + id + ".txt"), "beat 0.1 120\nbeat 0.6 120\nonset 0.2 Low 4 1\nonset 0.3 Mid 1 30\n");
                 musics.Append(id > 1 ? "," : "").Append("{\"stageId\":" + id + ",\"audioUrl\":\"../Music/s" + id + ".wav\",\"rhythmUrl\":\"../Music/s" + id + ".txt\"}");
             }
@@ -48,10 +47,7 @@ namespace Tests
         /// </summary>
         static string Serve(string folder, out HttpListener listener)
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
+            string url = "http://127.0.0.1:" + TestWorld.FreePort() + "/";
             HttpListener http = listener = new HttpListener();
             http.Prefixes.Add(url);
             http.Start();
@@ -72,19 +68,6 @@ namespace Tests
                 }
             }) { IsBackground = true }.Start();
             return url;
-        }
-
-        /// <summary>
-        /// Mono 8-bit 8 kHz silence.
-        /// </summary>
-        static byte[] Wav(int samples)
-        {
-            MemoryStream ms = new MemoryStream();
-            BinaryWriter w = new BinaryWriter(ms);
-            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + samples); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
-            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(samples); w.Write(new byte[samples]);
-            return ms.ToArray();
         }
 
         static LuaState StartLua()
@@ -199,9 +182,40 @@ namespace Tests
                 lua.DoString(@"log = ''
                     for id = 1, 3 do Helper.MusicLoad(id, function() end, function() add('loaded ' .. id) end) end
                     add(tostring(Helper.MusicIsLoading(1)) .. ' ' .. tostring(Helper.MusicIsLoading(3)))");
-                TestWorld.RunUntil(() => !MusicController.IsLoadingAudioClip(), 5f);
+                Assert.True(TestWorld.RunUntil(() => !MusicController.IsLoadingAudioClip(), 5f));
                 FrameRunner.Run(0.5f);
                 Assert.Equal("false true;loaded 3;", Log(lua));
+            }
+        }
+
+        [Fact]
+        public void SameNamedFilesInOtherFoldersAreCachedApart()
+        {
+            TestWorld.Reset();
+            string game = MakeGame();
+            // A second config root whose stage 1 music has the same file names in another folder, with one beat.
+            Directory.CreateDirectory(Path.Combine(game, "Other", "Configs"));
+            Directory.CreateDirectory(Path.Combine(game, "Other", "Music"));
+            File.WriteAllText(Path.Combine(game, "Other", "Configs", Helper.MusicInfoFile), "{\"musics\":[{\"stageId\":1,\"audioUrl\":\"../Music/s1.wav\",\"rhythmUrl\":\"../Music/s1.txt\"}]}");
+            File.WriteAllBytes(Path.Combine(game, "Other", "Music", "s1.wav"), TestWorld.Wav(8000));
+            File.WriteAllText(Path.Combine(game, "Other", "Music", "s1.txt"), "beat 0.1 120\n");
+            HttpListener http;
+            string root = Serve(game, out http);
+            using (http)
+            using (LuaState lua = StartLua())
+            {
+                LoadConfigs(lua, root);
+                lua.DoString("Helper.MusicLoad(1, function() end, function() add('loaded') end)");
+                Assert.True(TestWorld.RunUntil(() => Log(lua).Contains("loaded")));
+                lua.DoString("log = ''");
+                LoadConfigs(lua, root + "Other/");
+                lua.DoString(@"log = ''
+                    add('cache ' .. tostring(Helper.MusicHasLocalCache(1)))
+                    Helper.MusicLoad(1, function() end, function() add('loaded') end)");
+                Assert.True(TestWorld.RunUntil(() => Log(lua).Contains("loaded")));
+                lua.DoString("Helper.MusicAddListener(function() end, function(i) add('beat ' .. i) end) Helper.MusicPlay(1)");
+                FrameRunner.Run(0.8f);
+                Assert.Equal("cache false;loaded;beat 0;", Log(lua));
             }
         }
     }

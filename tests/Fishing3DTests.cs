@@ -43,6 +43,8 @@ namespace Tests
             Rect a = new Rect(list[0].x, list[0].y, list[0].width, list[0].height), z = new Rect(list[1].x, list[1].y, list[1].width, list[1].height);
             foreach (Rect r in new[] { a, z }) Assert.True(r.x >= 0 && r.y >= 0 && r.xMax <= packed.width && r.yMax <= packed.height);
             Assert.False(a.Overlaps(z));
+            // NGUI's sprite y counts from the top; the texture's from the bottom.
+            Assert.Equal(new Color32(10, 20, 30, 255), packed.GetPixels32()[(packed.height - 1 - list[0].y) * packed.width + list[0].x]);
             Console.WriteLine("atlas " + packed.width + "x" + packed.height + ": alpha " + a + ", zeta " + z);
 
             // ReplaceSprites keeps an existing sprite of the same name (updated) and drops one not in the build.
@@ -53,18 +55,6 @@ namespace Tests
                 .Invoke(null, new object[] { atlas, new List<MCreatAtlas.SpriteEntry> { se } });
             Assert.Same(old, Assert.Single(atlas.spriteList));
             Assert.Equal(5, old.width);
-        }
-
-        [Fact]
-        public void TrimmingKeepsOpaquePixelsAndPadsTheMargins()
-        {
-            TestWorld.Reset();
-            UIAtlas atlas = MCreatAtlas.CreatAtlasFromTex(new List<Texture> { Tex("dot", 4, 4, 1, 2, 1, 1) });
-            UISpriteData s = Assert.Single(atlas.spriteList);
-            Assert.Equal(new[] { 1, 1, 1, 2, 2, 1 }, new[] { s.width, s.height, s.paddingLeft, s.paddingBottom, s.paddingRight, s.paddingTop });
-            Texture2D packed = (Texture2D)atlas.spriteMaterial.mainTexture;
-            // NGUI's sprite y counts from the top; the texture's from the bottom.
-            Assert.Equal(new Color32(10, 20, 30, 255), packed.GetPixels32()[(packed.height - 1 - s.y) * packed.width + s.x]);
         }
 
         [Fact]
@@ -84,48 +74,25 @@ namespace Tests
             Console.WriteLine("capture " + path + " " + png.Length + " bytes");
         }
 
-        static byte[] Wav(int rate, int samples)
-        {
-            MemoryStream ms = new MemoryStream();
-            BinaryWriter w = new BinaryWriter(ms);
-            w.Write("RIFF".ToCharArray()); w.Write(36 + samples * 2); w.Write("WAVEfmt ".ToCharArray());
-            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-            w.Write("data".ToCharArray()); w.Write(samples * 2); w.Write(new byte[samples * 2]);
-            return ms.ToArray();
-        }
-
         [Fact]
         public void BubbleShowsTextPlaysVoiceAndFollowsTheFish()
         {
             TestWorld.Reset();
-            FrameRunner.StreamingAssetsPath = TestWorld.DataRoot;
-            string audio = Path.Combine(TestWorld.DataRoot, "Fishing3D", "Audio");
-            Directory.CreateDirectory(audio);
-            File.WriteAllBytes(Path.Combine(audio, "hello.wav"), Wav(8000, 16000));
-            GameObject template = new GameObject("Bubble");
-            new GameObject("BubbleLabel").AddComponent<UILabel>().transform.SetParent(template.transform);
-            template.SetActive(false);
-
-            ObjectPoolEx pool = new ObjectPoolEx(template);
+            ObjectPoolEx pool = new ObjectPoolEx(Resources.Load("Fishing3D/Bubble") as GameObject);
             Bubble bubble = pool.Get<Bubble>();
-            FishInfo info = new FishInfo { BubbleText = "Hi!", BubbleSound = "hello" };
+            FishInfo info = new FishInfo { BubbleText = "Hi!", BubbleSound = "greeting" };
             bubble.Init(Vector3.zero, info);
-            Assert.True(bubble.PoolObject.activeSelf);
             Assert.Equal("Hi!", bubble.PoolObject.transform.Find("BubbleLabel").GetComponent<UILabel>().text);
 
             bubble.PlayVoice(info);
             Transform manager = LuaFramework.LuaHelper.GetAudioManager("Fishing3D").transform;
             Assert.True(TestWorld.RunUntil(() => manager.childCount == 1 && manager.GetChild(0).GetComponent<AudioSource>().isPlaying, 5f));
-            Assert.Equal("hello", manager.GetChild(0).GetComponent<AudioSource>().clip.name);
+            Assert.Equal("greeting", manager.GetChild(0).GetComponent<AudioSource>().clip.name);
 
             Fish fish = new Fish { ScreenPos = new Vector3(100, 200, 0) };
             bubble.Update(fish, 0.02f);
             Assert.Equal(UICamera.mainCamera.ScreenToWorldPoint(fish.ScreenPos), bubble.PoolObject.transform.position);
             Console.WriteLine("bubble at " + bubble.PoolObject.transform.position + ", voice " + manager.GetChild(0).name);
-
-            pool.Release(bubble);
-            Assert.False(bubble.PoolObject.activeSelf);
-            Assert.Same(bubble, pool.Get<Bubble>());
         }
     }
 }

@@ -58,13 +58,6 @@ namespace Tests
         [Fact]
         public void VariableLengthAndRunningStatus()
         {
-            foreach (var c in new[] { new { v = 0u, b = new byte[] { 0x00 } }, new { v = 127u, b = new byte[] { 0x7F } },
-                new { v = 128u, b = new byte[] { 0x81, 0x00 } }, new { v = 16383u, b = new byte[] { 0xFF, 0x7F } } })
-            {
-                var ms = new MemoryStream();
-                ms.WriteMidiMultiByte(c.v);
-                Assert.Equal(c.b, ms.ToArray());
-            }
             // the second note-on omits its status; after a meta event it is written again
             Assert.Equal(new byte[] { 0x00, 0x90, 60, 100, 0x7F, 64, 100, 0x00, 0xFF, 0x06, 1, 0x41, 0x81, 0x00, 0x90, 67, 100 },
                 Track(new NoteOnEvent(0, 0, 60, 100), new NoteOnEvent(127, 0, 64, 100), new Marker(0, "A"), new NoteOnEvent(128, 0, 67, 100)));

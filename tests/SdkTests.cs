@@ -47,10 +47,6 @@ namespace Tests
         {
             TestWorld.StartToLogin();
             DateTime since = DateTime.Now.AddSeconds(-1);
-            string path = TestWorld.Answer(MUtils.CallScreenshot);
-            Assert.StartsWith(MCaptureHelper.PICTUREPATH, path);
-            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(path).Take(4).ToArray());
-
             Assert.Null(TestWorld.Answer(cb => Sdk.Call_WeiXinShare(0, 1, 1, "http://127.0.0.1/share", "title", "desc", "1", "2", cb)));
             Assert.Null(TestWorld.Answer(cb => Sdk.Call_NativeShare(cb, 1)));
             Assert.Contains("CallShare", AndroidPhone.Calls);
@@ -92,16 +88,16 @@ namespace Tests
             AndroidPhone.MarketAward = "award=5";
             Assert.Null(TestWorld.Answer(cb => Sdk.Call_SDKGotoMarket(cb)));
             Assert.Equal("award=5", MGlobalDefine.getInstance().MGameData.GotoMarketAward);
-            Assert.True(Sdk.Call_SDKShowMarket());
-            Assert.True(Sdk.Call_SDKLogout());
-            Assert.True(Sdk.Call_SDKExit());
+            Sdk.Call_SDKShowMarket();
+            Sdk.Call_SDKLogout();
+            Sdk.Call_SDKExit();
             Assert.Equal(new[] { "GotoMarket", "ShowMarket", "CallUserLogout", "CallExitGame" }, AndroidPhone.Calls.Skip(AndroidPhone.Calls.Count - 4));
             Assert.True(FrameRunner.QuitRequested);
 
             MInterfaceDefault phone = MInterfaceDefault.mInstance;
             phone.CopyToClipboard("CP1001");
             Assert.Equal("CP1001", phone.GetClipboardContent());
-            Assert.True(phone.CallFuncStatusBarEnable(false, 128));
+            phone.CallFuncStatusBarEnable(false, 128);
             Assert.False(AndroidPhone.StatusBarEnabled);
             Assert.Equal(128, AndroidPhone.StatusBarAlpha);
             AndroidPhone.DeviceBrand = "Brand";

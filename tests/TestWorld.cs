@@ -91,14 +91,33 @@ namespace Tests
         public static Servers.ServerHost StartServers()
         {
             if (server != null) server.Stop();
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = FreePort();
             server = new Servers.ServerHost(port);
             server.Start();
             MInterfaceCommon.ProfileURL = "http://127.0.0.1:" + port + "/fishhall/lightgame/n1/webserver.json";
             return server;
+        }
+
+        public static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Mono 8-bit 8 kHz silence.
+        /// </summary>
+        public static byte[] Wav(int samples)
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(ms);
+            w.Write("RIFF".ToCharArray()); w.Write(36 + samples); w.Write("WAVEfmt ".ToCharArray());
+            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
+            w.Write("data".ToCharArray()); w.Write(samples); w.Write(Enumerable.Repeat((byte)128, samples).ToArray());
+            return ms.ToArray();
         }
 
         /// <summary>

@@ -19,8 +19,8 @@ namespace LuaFramework
 
 	/// <summary>
 	/// Files of one game (LuaHelper makes one per game). A relative url is a file under the game folder
-	/// streamingAssetsPath/&lt;game&gt;; an http(s) url is downloaded once into the cache folder
-	/// persistentDataPath/cache/&lt;game&gt; (by its file name) and read from there afterwards.
+	/// streamingAssetsPath/&lt;game&gt;; any url with "://" (http(s) or file) is copied once into the cache
+	/// folder persistentDataPath/cache/&lt;game&gt; (under its host and path) and read from there afterwards.
 	/// Loading is asynchronous (WWW on a coroutine); the callback gets null on failure (logged).
 	/// </summary>
 	public class ResourceManager : MonoBehaviour
@@ -77,7 +77,8 @@ namespace LuaFramework
 
 		string CachePath(string url)
 		{
-			return Path.Combine(CacheFolder, Path.GetFileName(new Uri(url).AbsolutePath));
+			Uri uri = new Uri(url);
+			return Path.Combine(CacheFolder, uri.Host, uri.AbsolutePath.TrimStart('/'));
 		}
 
 		IEnumerator Load(string url, Action<WWW> onDone)
@@ -95,7 +96,7 @@ namespace LuaFramework
 			}
 			if (download)
 			{
-				Directory.CreateDirectory(CacheFolder);
+				Directory.CreateDirectory(Path.GetDirectoryName(local));
 				File.WriteAllBytes(local, www.bytes);
 			}
 			onDone(www);
