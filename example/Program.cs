@@ -34,16 +34,12 @@ public static class Program
 		{
 			return RunLua(args[1]);
 		}
-
-		string port = args.Length > 0 ? args[0] : (Environment.GetEnvironmentVariable("SERVERS_PORT") ?? "18080");
-		MInterfaceCommon.ProfileURL = "http://127.0.0.1:" + port + "/fishhall/lightgame/n1/webserver.json";
-
-		GameObject root = new GameObject("UI Root");
-		foreach (string child in new[] { "MainWindow", "MainBackdrop", "MainLogo" })
+		if (args.Length >= 2 && args[0] == "calls")
 		{
-			new GameObject(child).transform.SetParent(root.transform);
+			return Calls.Run(args);
 		}
-		root.AddComponent<MStartManager>();
+
+		StartScene(args.Length > 0 ? args[0] : (Environment.GetEnvironmentVariable("SERVERS_PORT") ?? "18080"));
 
 		Thread reader = new Thread(() =>
 		{
@@ -76,6 +72,20 @@ public static class Program
 			Thread.Sleep(1000 / 45);
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// The start scene: MStartManager on a root with its three children, the profile URL on the servers stand-in at port.
+	/// </summary>
+	internal static void StartScene(string port)
+	{
+		MInterfaceCommon.ProfileURL = "http://127.0.0.1:" + port + "/fishhall/lightgame/n1/webserver.json";
+		GameObject root = new GameObject("UI Root");
+		foreach (string child in new[] { "MainWindow", "MainBackdrop", "MainLogo" })
+		{
+			new GameObject(child).transform.SetParent(root.transform);
+		}
+		root.AddComponent<MStartManager>();
 	}
 
 	/// <summary>
@@ -119,7 +129,7 @@ public static class Program
 		return 0;
 	}
 
-	static GameObject FindActive(string name)
+	internal static GameObject FindActive(string name)
 	{
 		foreach (GameObject rootObject in FrameRunner.RootObjects)
 		{
@@ -189,15 +199,25 @@ public static class Program
 
 	static void RunFrames(double seconds)
 	{
+		RunUntil(() => false, seconds);
+	}
+
+	/// <summary>
+	/// Runs frames in real time until cond holds (true) or the seconds run out (false).
+	/// </summary>
+	internal static bool RunUntil(Func<bool> cond, double seconds)
+	{
 		Stopwatch clock = Stopwatch.StartNew();
 		double last = 0;
-		while (clock.Elapsed.TotalSeconds < seconds)
+		while (!cond())
 		{
+			if (clock.Elapsed.TotalSeconds >= seconds) return false;
 			Thread.Sleep(1000 / 45);
 			double now = clock.Elapsed.TotalSeconds;
 			FrameRunner.Step((float)(now - last));
 			last = now;
 		}
+		return true;
 	}
 
 	[MonoPInvokeCallback(typeof(LuaCSFunction))]
