@@ -39,16 +39,22 @@ public static class MCaptureHelper
         byte[] byt = screenShot.EncodeToPNG();
         screenShot.Compress(true);
         screenShot.Apply();
+        UnityEngine.Object.Destroy(screenShot);
 
         yield return new WaitForSeconds(0.1f);
 
         DateTime time = new DateTime();
         time = DateTime.Now;
 
-        // Day, hour, minute and second are joined without padding, so 1:23 and 12:3 give the same
-        // name; captures in the same second overwrite each other.
-        string FileName = String.Format("image{0}{1}{2}{3}.png", time.Day, time.Hour, time.Minute, time.Second);
+        // Day, hour, minute and second take two digits each; a name already taken (a capture in the
+        // same second) gets a count after them, so no earlier screenshot is overwritten.
+        string FileName = String.Format("image{0:ddHHmmss}.png", time);
         string Path_save = Path.Combine(PICTUREPATH, FileName);
+        for (int n = 1; File.Exists(Path_save); n++)
+        {
+            FileName = String.Format("image{0:ddHHmmss}_{1}.png", time, n);
+            Path_save = Path.Combine(PICTUREPATH, FileName);
+        }
         File.WriteAllBytes(Path_save, byt);
 
         // FileName is never empty here, so the error branch is not reached; a failed WriteAllBytes

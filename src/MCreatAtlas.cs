@@ -167,6 +167,8 @@ public class MCreatAtlas
             sprite.y = Mathf.RoundToInt(rect.y);
             sprite.width = Mathf.RoundToInt(rect.width);
             sprite.height = Mathf.RoundToInt(rect.height);
+            // The trimmed copies are packed now, so they are released.
+            if (sprite.temporaryTexture) Object.Destroy(sprite.tex);
         }
     }
 

@@ -173,10 +173,10 @@ public class MGlobalController : MSingletonBehaviour<MGlobalController>
             case GameStates.STATE_MAINWINDOW:
                 StepMainWindow();
                 break;
+            case GameStates.STATE_END:
+                break;
 
             default:
-                // STATE_END has no case here, so GameStep(STATE_END) throws after the state has
-                // already been set.
                 throw new ArgumentOutOfRangeException(CurrentState.ToString());
         }
     }

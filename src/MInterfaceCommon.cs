@@ -183,7 +183,7 @@ public sealed class MInterfaceCommon
                 }
                 catch (Exception decodeException)
                 {
-                    Debug.LogError("Decode Error: " + decodeException.Data.ToString());
+                    Debug.LogError("Decode Error: " + decodeException.Message);
                 }
             }
             else
@@ -215,7 +215,7 @@ public sealed class MInterfaceCommon
                 }
                 catch (Exception decodeException)
                 {
-                    Debug.LogError("Decode Error: " + decodeException.Data.ToString());
+                    Debug.LogError("Decode Error: " + decodeException.Message);
                 }
             }
             else
@@ -231,6 +231,7 @@ public sealed class MInterfaceCommon
 
     public void GetNetVersionInfo(string mLineID)
     {
+        int mRequestID = ++versionRequestID;
         getVersion_Action = new Action<WWW, string>((w3, error) =>
         {
             if (null == error)
@@ -265,6 +266,7 @@ public sealed class MInterfaceCommon
 					MGlobalDefine.getInstance().MGameData.Net_EnableLog = Convert.ToInt32(_Version.EnableLog);
                     MGlobalDefine.getInstance().MGameData.Net_ShopServerURL = _Version.ShopServerURL;
 
+                    MGlobalDefine.getInstance().MGameData.AdOptionsItems.Clear();
                     if (_Version.AdOptions != null)
                     {
                         for (int m = 0; m < _Version.AdOptions.Length; m++)
@@ -276,13 +278,15 @@ public sealed class MInterfaceCommon
                 }
                 catch (Exception decodeException)
                 {
-                    Debug.LogError("Decode Error: " + decodeException.Data.ToString());
+                    Debug.LogError("Decode Error: " + decodeException.Message);
                 }
             }
             else
             {
                 Debug.LogError("Version JSON错误，URL=" + w3.url + ", ERROR:" + w3.error);
-                GetLineIDInformation();
+                // 只有最新的请求重试，超时后才失败的旧请求不再另起一条请求链
+                if (mRequestID == versionRequestID)
+                    GetLineIDInformation();
             }
         });
 
@@ -297,6 +301,7 @@ public sealed class MInterfaceCommon
     private Action<WWW, string> getLineID_Action = null;
     private string getLineID_Result = "";
     private Action<WWW, string> getVersion_Action = null;
+    private int versionRequestID = 0; //最新版本请求编号
 
     #endregion
 
@@ -432,7 +437,9 @@ public sealed class MInterfaceCommon
                 }
 				catch (Exception decodeException)
 				{
-					Debug.LogError("Decode Error: " + decodeException.Data.ToString());
+					Debug.LogError("Decode Error: " + decodeException.Message);
+                    if (null != callback)
+                        callback(-1);
 
 				}
 			}

@@ -86,8 +86,8 @@ public class ZeusSDKController : MSingletonBehaviour<ZeusSDKController> {
 	/// <param name="mParameters">Parameters.</param>
 	public void ZeusSDKShowAds (Action<string, int> mCallback, int mParameters, int mAdEvent)
 	{
-		// Video (0) waits on the SDK state through a coroutine. Other kinds call back only when
-		// ExecuteShowAds returns true, so a false result gets no callback.
+		// Video (0) waits on the SDK state through a coroutine. Other kinds call back at once:
+		// null when ExecuteShowAds returns true, "error" when it returns false.
 		if (mParameters == 0) 
 		{
 			MCallSDKAPI.GetInstance().Do_ZeusSDKPlayVideoAds(ref mPlayVideoAdsStates, mAdEvent);
@@ -96,6 +96,12 @@ public class ZeusSDKController : MSingletonBehaviour<ZeusSDKController> {
 			if (MInterfaceDefault.mInstance.ExecuteShowAds(1, mParameters, mAdEvent)) {
 				if (mCallback != null) {
 					mCallback (null, 2);
+				} else {
+					Debug.LogError ("Action is null");
+				}
+			} else {
+				if (mCallback != null) {
+					mCallback ("error", 2);
 				} else {
 					Debug.LogError ("Action is null");
 				}

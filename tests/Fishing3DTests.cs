@@ -61,13 +61,18 @@ namespace Tests
         public void ScreenCaptureWritesAPng()
         {
             TestWorld.Reset();
-            string name = null;
-            new GameObject("Capture").AddComponent<CoroutineHolder>().StartCoroutine(MCaptureHelper.GetScreenCapture((n, err) => name = n));
+            string name = null, second = null;
+            CoroutineHolder holder = new GameObject("Capture").AddComponent<CoroutineHolder>();
+            holder.StartCoroutine(MCaptureHelper.GetScreenCapture((n, err) => name = n));
+            // A second capture in the same second gets its own file.
+            holder.StartCoroutine(MCaptureHelper.GetScreenCapture((n, err) => second = n));
             FrameRunner.Run(0.5f);
-            Assert.Matches(@"^image\d+\.png$", name);
+            Assert.Matches(@"^image\d{8}(_\d+)?\.png$", name);
+            Assert.NotEqual(name, second);
             string path = Path.Combine(MCaptureHelper.PICTUREPATH, name);
             byte[] png = File.ReadAllBytes(path);
             File.Delete(path);
+            File.Delete(Path.Combine(MCaptureHelper.PICTUREPATH, second));
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, new[] { png[0], png[1], png[2], png[3] });
             Texture2D back = new Texture2D(1, 1);
             Assert.True(back.LoadImage(png) && back.width == Screen.width && back.height == Screen.height);

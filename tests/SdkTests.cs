@@ -114,6 +114,9 @@ namespace Tests
             Assert.Equal("未检测到支付宝，请先安装支付宝！", TestWorld.Answer(Sdk.Call_WebPayValidate));
             server.PayValidateState = 0;
             Assert.Equal("支付验证失败，请联系客服！", TestWorld.Answer(Sdk.Call_WebPayValidate));
+            // An answer that is no validation JSON (here a web page) fails too, and the caller hears of it.
+            MGlobalDefine.getInstance().MGameData.Net_PayValidate = MGlobalDefine.getInstance().MGameData.Net_SharingLinks;
+            Assert.Equal("支付验证失败，请联系客服！", TestWorld.Answer(Sdk.Call_WebPayValidate));
         }
 
         [Fact]

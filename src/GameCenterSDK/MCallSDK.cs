@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace GameCenterSDK {
@@ -94,13 +95,14 @@ namespace GameCenterSDK {
         /// <summary>
         /// 停止定时器和请求状态
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void StopAndClearRunState() {
             // Clearing runState first lets CheckCanRun accept a new request even if the timer
             // below was never created.
             runState = 0;
             if(timeoutCheck != null) {
-                // Stop before Close so a pending Elapsed does not reset the state of the next
-                // request started after this one.
+                // Stopped and closed; an Elapsed already queued finds the field changed (see
+                // CheckFun), so it does not reset the state of the next request.
                 timeoutCheck.Stop();
                 timeoutCheck.Close();
             }
@@ -113,6 +115,7 @@ namespace GameCenterSDK {
         /// 检测是否可以执行
         /// </summary>
         /// <returns>真假</returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public bool CheckCanRun() {
             // 检查执行状态
             if(runState == 0) {
@@ -151,7 +154,15 @@ namespace GameCenterSDK {
         /// </summary>
         /// <param name="sender">发送方</param>
         /// <param name="e">发送事件</param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void CheckFun(object sender, System.Timers.ElapsedEventArgs e) {
+            // A timer already stopped or replaced (Elapsed queued before Stop) is stale and leaves
+            // the state of the current request alone.
+            if(sender != timeoutCheck) {
+                return;
+            }
+            timeoutCheck.Close();
+            timeoutCheck = null;
             // Timeout leaves netState 0, the same value as "no answer", so a poller that sees
             // runState back at 0 with netState 0 knows the request timed out.
             netState = 0;
