@@ -62,8 +62,8 @@ public class LuaFramework_AudioManagerWrap
 			// passes two arguments and fails this count check.
 			ToLua.CheckArgsCount(L, 1);
 			// The number is truncated toward zero, so 1.9 becomes 1 and -0.5 becomes 0.
-			int num = (int) LuaDLL.luaL_checknumber(L, 1);
-			LuaFramework.AudioManager.MusicOnOff(num);
+			int onOff = (int) LuaDLL.luaL_checknumber(L, 1);
+			LuaFramework.AudioManager.MusicOnOff(onOff);
 			return 0;
 		}
 		catch (Exception ex)
@@ -78,8 +78,8 @@ public class LuaFramework_AudioManagerWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
-			int num = (int) LuaDLL.luaL_checknumber(L, 1);
-			LuaFramework.AudioManager.SoundOnOff(num);
+			int onOff = (int) LuaDLL.luaL_checknumber(L, 1);
+			LuaFramework.AudioManager.SoundOnOff(onOff);
 			return 0;
 		}
 		catch (Exception ex)
@@ -97,8 +97,8 @@ public class LuaFramework_AudioManagerWrap
 			// takes self plus one flag.
 			ToLua.CheckArgsCount(L, 2);
 			LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-			bool flag = LuaDLL.luaL_checkboolean(L, 2);
-			audioManager.SetAudioLoadingMode(flag);
+			bool loadFromZip = LuaDLL.luaL_checkboolean(L, 2);
+			audioManager.SetAudioLoadingMode(loadFromZip);
 			return 0;
 		}
 		catch (Exception ex)
@@ -115,8 +115,8 @@ public class LuaFramework_AudioManagerWrap
 			// The getters are static and take no arguments at all. Any extra value, including
 			// self, is rejected.
 			ToLua.CheckArgsCount(L, 0);
-			bool flag = LuaFramework.AudioManager.GetMusicSwitchState();
-			LuaDLL.lua_pushboolean(L, flag);
+			bool state = LuaFramework.AudioManager.GetMusicSwitchState();
+			LuaDLL.lua_pushboolean(L, state);
 			return 1;
 		}
 		catch (Exception ex)
@@ -131,8 +131,8 @@ public class LuaFramework_AudioManagerWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
-			bool flag = LuaDLL.luaL_checkboolean(L, 1);
-			LuaFramework.AudioManager.SetMusicSwitchState(flag);
+			bool state = LuaDLL.luaL_checkboolean(L, 1);
+			LuaFramework.AudioManager.SetMusicSwitchState(state);
 			return 0;
 		}
 		catch (Exception ex)
@@ -147,8 +147,8 @@ public class LuaFramework_AudioManagerWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 0);
-			bool flag = LuaFramework.AudioManager.GetSoundSwitchState();
-			LuaDLL.lua_pushboolean(L, flag);
+			bool state = LuaFramework.AudioManager.GetSoundSwitchState();
+			LuaDLL.lua_pushboolean(L, state);
 			return 1;
 		}
 		catch (Exception ex)
@@ -163,8 +163,8 @@ public class LuaFramework_AudioManagerWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
-			bool flag = LuaDLL.luaL_checkboolean(L, 1);
-			LuaFramework.AudioManager.SetSoundSwitchState(flag);
+			bool state = LuaDLL.luaL_checkboolean(L, 1);
+			LuaFramework.AudioManager.SetSoundSwitchState(state);
 			return 0;
 		}
 		catch (Exception ex)
@@ -179,8 +179,8 @@ public class LuaFramework_AudioManagerWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 0);
-			float num = LuaFramework.AudioManager.GetMusicVolume();
-			LuaDLL.lua_pushnumber(L, (double) num);
+			float volume = LuaFramework.AudioManager.GetMusicVolume();
+			LuaDLL.lua_pushnumber(L, volume);
 			return 1;
 		}
 		catch (Exception ex)
@@ -197,8 +197,8 @@ public class LuaFramework_AudioManagerWrap
 			ToLua.CheckArgsCount(L, 1);
 			// The double is narrowed to float. Any range check on the volume is left to
 			// AudioManager.
-			float num = (float) LuaDLL.luaL_checknumber(L, 1);
-			LuaFramework.AudioManager.SetMusicVolume(num);
+			float volume = (float) LuaDLL.luaL_checknumber(L, 1);
+			LuaFramework.AudioManager.SetMusicVolume(volume);
 			return 0;
 		}
 		catch (Exception ex)
@@ -213,8 +213,8 @@ public class LuaFramework_AudioManagerWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 0);
-			float num = LuaFramework.AudioManager.GetSoundVolume();
-			LuaDLL.lua_pushnumber(L, (double) num);
+			float volume = LuaFramework.AudioManager.GetSoundVolume();
+			LuaDLL.lua_pushnumber(L, volume);
 			return 1;
 		}
 		catch (Exception ex)
@@ -229,8 +229,8 @@ public class LuaFramework_AudioManagerWrap
 		try
 		{
 			ToLua.CheckArgsCount(L, 1);
-			float num = (float) LuaDLL.luaL_checknumber(L, 1);
-			LuaFramework.AudioManager.SetSoundVolume(num);
+			float volume = (float) LuaDLL.luaL_checknumber(L, 1);
+			LuaFramework.AudioManager.SetSoundVolume(volume);
 			return 0;
 		}
 		catch (Exception ex)
@@ -284,52 +284,52 @@ public class LuaFramework_AudioManagerWrap
 		{
 			// Overloads are chosen by the argument count, self included. Counts 2, 3, 4, 6 and 7
 			// are accepted, and any other count falls through to the throw at the end.
-			int num = LuaDLL.lua_gettop(L);
-			if (num == 2)
+			int count = LuaDLL.lua_gettop(L);
+			if (count == 2)
 			{
 				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text = ToLua.CheckString(L, 2);
-				int num2 = audioManager.PlayMusic(text);
-				LuaDLL.lua_pushinteger(L, num2);
+				string fileName = ToLua.CheckString(L, 2);
+				int audioID = audioManager.PlayMusic(fileName);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
 			// With three arguments, a string in slot 3 selects the (name, string) overload and is
 			// tested first. A boolean selects the (name, bool) overload. Any other type falls
 			// through to the error.
-			if (num == 3 && TypeChecker.CheckTypes<string>(L, 3))
+			if (count == 3 && TypeChecker.CheckTypes<string>(L, 3))
 			{
-				LuaFramework.AudioManager audioManager2 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text2 = ToLua.CheckString(L, 2);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string zipName = ToLua.CheckString(L, 2);
 				// ToString is enough here because the type was already confirmed as string.
-				string text3 = ToLua.ToString(L, 3);
-				int num3 = audioManager2.PlayMusic(text2, text3);
-				LuaDLL.lua_pushinteger(L, num3);
+				string fileName = ToLua.ToString(L, 3);
+				int audioID = audioManager.PlayMusic(zipName, fileName);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
-			if (num == 3 && TypeChecker.CheckTypes<bool>(L, 3))
+			if (count == 3 && TypeChecker.CheckTypes<bool>(L, 3))
 			{
-				LuaFramework.AudioManager audioManager3 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text4 = ToLua.CheckString(L, 2);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string fileName = ToLua.CheckString(L, 2);
 				// lua_toboolean is safe to use because CheckTypes<bool> already matched slot 3.
-				bool flag = LuaDLL.lua_toboolean(L, 3);
-				int num4 = audioManager3.PlayMusic(text4, flag);
-				LuaDLL.lua_pushinteger(L, num4);
+				bool loop = LuaDLL.lua_toboolean(L, 3);
+				int audioID = audioManager.PlayMusic(fileName, loop);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
-			if (num == 4)
+			if (count == 4)
 			{
-				LuaFramework.AudioManager audioManager4 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text5 = ToLua.CheckString(L, 2);
-				string text6 = ToLua.CheckString(L, 3);
-				bool flag2 = LuaDLL.luaL_checkboolean(L, 4);
-				int num5 = audioManager4.PlayMusic(text5, text6, flag2);
-				LuaDLL.lua_pushinteger(L, num5);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string zipName = ToLua.CheckString(L, 2);
+				string fileName = ToLua.CheckString(L, 3);
+				bool loop = LuaDLL.luaL_checkboolean(L, 4);
+				int audioID = audioManager.PlayMusic(zipName, fileName, loop);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
-			if (num == 6)
+			if (count == 6)
 			{
-				LuaFramework.AudioManager audioManager5 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text7 = ToLua.CheckString(L, 2);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string fileName = ToLua.CheckString(L, 2);
 				// The position is converted without a type check. A value in slot 3 that is not a
 				// vector is not rejected here.
 				UnityEngine.Vector3 position = ToLua.ToVector3(L, 3);
@@ -337,22 +337,22 @@ public class LuaFramework_AudioManagerWrap
 				// whatever the script supplies.
 				float minDistance = (float) LuaDLL.luaL_checknumber(L, 4);
 				float maxDistance = (float) LuaDLL.luaL_checknumber(L, 5);
-				bool flag3 = LuaDLL.luaL_checkboolean(L, 6);
-				int num6 = audioManager5.PlayMusic(text7, position, minDistance, maxDistance, flag3);
-				LuaDLL.lua_pushinteger(L, num6);
+				bool loop = LuaDLL.luaL_checkboolean(L, 6);
+				int audioID = audioManager.PlayMusic(fileName, position, minDistance, maxDistance, loop);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
-			if (num == 7)
+			if (count == 7)
 			{
-				LuaFramework.AudioManager audioManager6 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text8 = ToLua.CheckString(L, 2);
-				string text9 = ToLua.CheckString(L, 3);
-				UnityEngine.Vector3 position2 = ToLua.ToVector3(L, 4);
-				float minDistance2 = (float) LuaDLL.luaL_checknumber(L, 5);
-				float maxDistance2 = (float) LuaDLL.luaL_checknumber(L, 6);
-				bool flag4 = LuaDLL.luaL_checkboolean(L, 7);
-				int num7 = audioManager6.PlayMusic(text8, text9, position2, minDistance2, maxDistance2, flag4);
-				LuaDLL.lua_pushinteger(L, num7);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string zipName = ToLua.CheckString(L, 2);
+				string fileName = ToLua.CheckString(L, 3);
+				UnityEngine.Vector3 position = ToLua.ToVector3(L, 4);
+				float minDistance = (float) LuaDLL.luaL_checknumber(L, 5);
+				float maxDistance = (float) LuaDLL.luaL_checknumber(L, 6);
+				bool loop = LuaDLL.luaL_checkboolean(L, 7);
+				int audioID = audioManager.PlayMusic(zipName, fileName, position, minDistance, maxDistance, loop);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
 			// This is reached for unsupported counts and for three arguments whose third value is
@@ -372,53 +372,53 @@ public class LuaFramework_AudioManagerWrap
 		{
 			// PlaySound has no two-argument or five-argument form. It always needs two strings, or
 			// one string followed by a position.
-			int num = LuaDLL.lua_gettop(L);
-			if (num == 3)
+			int count = LuaDLL.lua_gettop(L);
+			if (count == 3)
 			{
 				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text = ToLua.CheckString(L, 2);
-				string text2 = ToLua.CheckString(L, 3);
-				int num2 = audioManager.PlaySound(text, text2);
-				LuaDLL.lua_pushinteger(L, num2);
+				string zipName = ToLua.CheckString(L, 2);
+				string fileName = ToLua.CheckString(L, 3);
+				int audioID = audioManager.PlaySound(zipName, fileName);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
-			if (num == 4)
+			if (count == 4)
 			{
-				LuaFramework.AudioManager audioManager2 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text3 = ToLua.CheckString(L, 2);
-				string text4 = ToLua.CheckString(L, 3);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string zipName = ToLua.CheckString(L, 2);
+				string fileName = ToLua.CheckString(L, 3);
 				// A four-argument call places the sound at a position without distance limits or a
 				// flag.
 				UnityEngine.Vector3 position = ToLua.ToVector3(L, 4);
-				int num3 = audioManager2.PlaySound(text3, text4, position);
-				LuaDLL.lua_pushinteger(L, num3);
+				int audioID = audioManager.PlaySound(zipName, fileName, position);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
-			if (num == 6)
+			if (count == 6)
 			{
-				LuaFramework.AudioManager audioManager3 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text5 = ToLua.CheckString(L, 2);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string fileName = ToLua.CheckString(L, 2);
 				// A six-argument call takes a single name followed by position, distances and
 				// flag. A seven-argument call adds a second string before the position.
-				UnityEngine.Vector3 position2 = ToLua.ToVector3(L, 3);
+				UnityEngine.Vector3 position = ToLua.ToVector3(L, 3);
 				float minDistance = (float) LuaDLL.luaL_checknumber(L, 4);
 				float maxDistance = (float) LuaDLL.luaL_checknumber(L, 5);
-				bool flag = LuaDLL.luaL_checkboolean(L, 6);
-				int num4 = audioManager3.PlaySound(text5, position2, minDistance, maxDistance, flag);
-				LuaDLL.lua_pushinteger(L, num4);
+				bool loop = LuaDLL.luaL_checkboolean(L, 6);
+				int audioID = audioManager.PlaySound(fileName, position, minDistance, maxDistance, loop);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
-			if (num == 7)
+			if (count == 7)
 			{
-				LuaFramework.AudioManager audioManager4 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text6 = ToLua.CheckString(L, 2);
-				string text7 = ToLua.CheckString(L, 3);
-				UnityEngine.Vector3 position3 = ToLua.ToVector3(L, 4);
-				float minDistance2 = (float) LuaDLL.luaL_checknumber(L, 5);
-				float maxDistance2 = (float) LuaDLL.luaL_checknumber(L, 6);
-				bool flag2 = LuaDLL.luaL_checkboolean(L, 7);
-				int num5 = audioManager4.PlaySound(text6, text7, position3, minDistance2, maxDistance2, flag2);
-				LuaDLL.lua_pushinteger(L, num5);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string zipName = ToLua.CheckString(L, 2);
+				string fileName = ToLua.CheckString(L, 3);
+				UnityEngine.Vector3 position = ToLua.ToVector3(L, 4);
+				float minDistance = (float) LuaDLL.luaL_checknumber(L, 5);
+				float maxDistance = (float) LuaDLL.luaL_checknumber(L, 6);
+				bool loop = LuaDLL.luaL_checkboolean(L, 7);
+				int audioID = audioManager.PlaySound(zipName, fileName, position, minDistance, maxDistance, loop);
+				LuaDLL.lua_pushinteger(L, audioID);
 				return 1;
 			}
 			return LuaDLL.luaL_throw(L, "invalid arguments to method: LuaFramework.AudioManager.PlaySound");
@@ -543,10 +543,10 @@ public class LuaFramework_AudioManagerWrap
 	{
 		try
 		{
-			int num = LuaDLL.lua_gettop(L);
+			int count = LuaDLL.lua_gettop(L);
 			// A number in slot 2 stops a clip by ID and is tested before the string case. Anything
 			// else that passes the string check stops clips by name.
-			if (num == 2 && TypeChecker.CheckTypes<int>(L, 2))
+			if (count == 2 && TypeChecker.CheckTypes<int>(L, 2))
 			{
 				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
 				// lua_tonumber is used without a check because the type test above already passed.
@@ -555,11 +555,11 @@ public class LuaFramework_AudioManagerWrap
 				audioManager.Stop(audioID);
 				return 0;
 			}
-			if (num == 2 && TypeChecker.CheckTypes<string>(L, 2))
+			if (count == 2 && TypeChecker.CheckTypes<string>(L, 2))
 			{
-				LuaFramework.AudioManager audioManager2 = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
-				string text = ToLua.ToString(L, 2);
-				audioManager2.Stop(text);
+				LuaFramework.AudioManager audioManager = (LuaFramework.AudioManager) ToLua.CheckObject<LuaFramework.AudioManager>(L, 1);
+				string name = ToLua.ToString(L, 2);
+				audioManager.Stop(name);
 				return 0;
 			}
 			// This is reached for any count other than 2, or when slot 2 is neither a number nor a
@@ -619,8 +619,8 @@ public class LuaFramework_AudioManagerWrap
 			UnityEngine.Object y = (UnityEngine.Object) ToLua.ToObject(L, 2);
 			// This uses Unity's overloaded operator rather than reference identity, so a destroyed
 			// object and null compare equal.
-			bool flag = x == y;
-			LuaDLL.lua_pushboolean(L, flag);
+			bool equal = x == y;
+			LuaDLL.lua_pushboolean(L, equal);
 			return 1;
 		}
 		catch (Exception ex)
