@@ -16,30 +16,30 @@ public class BraveRix_Electric_HelperWrap
 		// the entries land in the Helper table.
 		L.BeginStaticLibs("Helper");
 
-            L.RegFunction("EnableEasyTouch", (LuaCSFunction)EnableEasyTouch);
-            L.RegFunction("EnablePlayerTouch", (LuaCSFunction)EnablePlayerTouch);
-            L.RegFunction("PlayerAttachLua", (LuaCSFunction)PlayerAttachLua);
-            L.RegFunction("PlayerDeattachLua", (LuaCSFunction)PlayerDeattachLua);
-            L.RegFunction("GamePause", (LuaCSFunction)GamePause);
-            L.RegFunction("GameResume", (LuaCSFunction)GameResume);
-            L.RegFunction("Unload", (LuaCSFunction)Unload);
-            L.RegFunction("LoadConfigs", (LuaCSFunction)LoadConfigs);
-            L.RegFunction("LoadStage", (LuaCSFunction)LoadStage);
-            L.RegFunction("DestroyStage", (LuaCSFunction)DestroyStage);
-            L.RegFunction("MusicAddListener", (LuaCSFunction)MusicAddListener);
-            L.RegFunction("MusicRemoveListener", (LuaCSFunction)MusicRemoveListener);
-            L.RegFunction("MusicSetOnsetConfig", (LuaCSFunction)MusicSetOnsetConfig);
-            L.RegFunction("MusicHasLocalCache", (LuaCSFunction)MusicHasLocalCache);
-            L.RegFunction("MusicIsLoading", (LuaCSFunction)MusicIsLoading);
-            L.RegFunction("MusicLoad", (LuaCSFunction)MusicLoad);
-            L.RegFunction("MusicPlayDefault", (LuaCSFunction)MusicPlayDefault);
-            L.RegFunction("MusicPlay", (LuaCSFunction)MusicPlay);
-            L.RegFunction("MusicStop", (LuaCSFunction)MusicStop);
-            L.RegFunction("MusicPause", (LuaCSFunction)MusicPause);
-            L.RegFunction("MusicSetPitch", (LuaCSFunction)MusicSetPitch);
+            L.RegFunction("EnableEasyTouch", EnableEasyTouch);
+            L.RegFunction("EnablePlayerTouch", EnablePlayerTouch);
+            L.RegFunction("PlayerAttachLua", PlayerAttachLua);
+            L.RegFunction("PlayerDeattachLua", PlayerDeattachLua);
+            L.RegFunction("GamePause", GamePause);
+            L.RegFunction("GameResume", GameResume);
+            L.RegFunction("Unload", Unload);
+            L.RegFunction("LoadConfigs", LoadConfigs);
+            L.RegFunction("LoadStage", LoadStage);
+            L.RegFunction("DestroyStage", DestroyStage);
+            L.RegFunction("MusicAddListener", MusicAddListener);
+            L.RegFunction("MusicRemoveListener", MusicRemoveListener);
+            L.RegFunction("MusicSetOnsetConfig", MusicSetOnsetConfig);
+            L.RegFunction("MusicHasLocalCache", MusicHasLocalCache);
+            L.RegFunction("MusicIsLoading", MusicIsLoading);
+            L.RegFunction("MusicLoad", MusicLoad);
+            L.RegFunction("MusicPlayDefault", MusicPlayDefault);
+            L.RegFunction("MusicPlay", MusicPlay);
+            L.RegFunction("MusicStop", MusicStop);
+            L.RegFunction("MusicPause", MusicPause);
+            L.RegFunction("MusicSetPitch", MusicSetPitch);
 
             // The getter alone is registered, so characterTrans is read-only from Lua.
-            L.RegVar("characterTrans", (LuaCSFunction)get_characterTrans, null);
+            L.RegVar("characterTrans", get_characterTrans, null);
 
 		L.EndStaticLibs();
 	}
@@ -443,14 +443,14 @@ public class BraveRix_Electric_HelperWrap
                                 // immediate, seek 0.5, speed factor 0, no frame callback.
                                 // MusicPlayDefault uses the same values except that it defaults
                                 // immediate to true.
-                                Helper.MusicPlay(_intStageId,0f,false,0.5f,0f,(LuaFunction)null);
+                                Helper.MusicPlay(_intStageId,0f,false,0.5f,0f,null);
                                 return 0;
         		}
         		else if (count == 2)
         		{
         			int _intStageId = (int)LuaDLL.luaL_checknumber(L, 1);
                                 float _offsetTime = (float)LuaDLL.luaL_checknumber(L, 2);
-                                Helper.MusicPlay(_intStageId,_offsetTime,false,0.5f,0f,(LuaFunction)null);
+                                Helper.MusicPlay(_intStageId,_offsetTime,false,0.5f,0f,null);
                                 return 0;
         		}
         		else if (count == 3)
@@ -465,7 +465,7 @@ public class BraveRix_Electric_HelperWrap
         				int _intStageId = (int)LuaDLL.lua_tonumber(L, 1);
 					float _offsetTime = (float)LuaDLL.lua_tonumber(L, 2);
 					bool _immediatelly = LuaDLL.lua_toboolean(L, 3);
-                                        Helper.MusicPlay(_intStageId,_offsetTime,_immediatelly,0.5f,0f,(LuaFunction)null);
+                                        Helper.MusicPlay(_intStageId,_offsetTime,_immediatelly,0.5f,0f,null);
         				return 0;
         			}
         			else if (TypeChecker.CheckTypes<LuaFunction, LuaFunction, int> (L, 1))
@@ -476,7 +476,7 @@ public class BraveRix_Electric_HelperWrap
                                         // The callback-first overload is a separate
                                         // Helper.MusicPlay signature with process and onComplete
                                         // ahead of the stage id.
-                                        Helper.MusicPlay(_process,_onComplete,_intStageId,0f,false,0.5f,0f,(LuaFunction)null);
+                                        Helper.MusicPlay(_process,_onComplete,_intStageId,0f,false,0.5f,0f,null);
         				return 0;
         			}
         		}
@@ -491,7 +491,7 @@ public class BraveRix_Electric_HelperWrap
 					float _offsetTime = (float)LuaDLL.lua_tonumber(L, 2);
 					bool _immediatelly = LuaDLL.lua_toboolean(L, 3);
 					float _seekTime = (float)LuaDLL.lua_tonumber(L, 4);
-                                        Helper.MusicPlay(_intStageId,_offsetTime,_immediatelly,_seekTime,0f,(LuaFunction)null);
+                                        Helper.MusicPlay(_intStageId,_offsetTime,_immediatelly,_seekTime,0f,null);
         				return 0;
         			}
         			else if (TypeChecker.CheckTypes<LuaFunction, LuaFunction, int, float> (L, 1))
@@ -500,7 +500,7 @@ public class BraveRix_Electric_HelperWrap
 					LuaFunction _onComplete = ToLua.ToLuaFunction(L, 2);
 					int _intStageId = (int)LuaDLL.lua_tonumber(L, 3);
 					float _offsetTime = (float)LuaDLL.lua_tonumber(L, 4);
-                                        Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,false,0.5f,0f,(LuaFunction)null);
+                                        Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,false,0.5f,0f,null);
         				return 0;
         			}
         		}
@@ -515,7 +515,7 @@ public class BraveRix_Electric_HelperWrap
 					bool _immediatelly = LuaDLL.lua_toboolean(L, 3);
 					float _seekTime = (float)LuaDLL.lua_tonumber(L, 4);
 					float _factorSpeed = (float)LuaDLL.lua_tonumber(L, 5);
-                                        Helper.MusicPlay(_intStageId,_offsetTime,_immediatelly,_seekTime,_factorSpeed,(LuaFunction)null);
+                                        Helper.MusicPlay(_intStageId,_offsetTime,_immediatelly,_seekTime,_factorSpeed,null);
         				return 0;
         			}
         			else if (TypeChecker.CheckTypes<LuaFunction, LuaFunction, int, float, bool> (L, 1))
@@ -525,7 +525,7 @@ public class BraveRix_Electric_HelperWrap
 					int _intStageId = (int)LuaDLL.lua_tonumber(L, 3);
 					float _offsetTime = (float)LuaDLL.lua_tonumber(L, 4);
 					bool _immediatelly = LuaDLL.lua_toboolean(L, 5);
-                                        Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,_immediatelly,0.5f,0f,(LuaFunction)null);
+                                        Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,_immediatelly,0.5f,0f,null);
         				return 0;
         			}
         		}
@@ -552,7 +552,7 @@ public class BraveRix_Electric_HelperWrap
 					float _offsetTime = (float)LuaDLL.lua_tonumber(L, 4);
 					bool _immediatelly = LuaDLL.lua_toboolean(L, 5);
 					float _seekTime = (float)LuaDLL.lua_tonumber(L, 6);
-                                        Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,_immediatelly,_seekTime,0f,(LuaFunction)null);
+                                        Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,_immediatelly,_seekTime,0f,null);
         				return 0;
         			}
         		}
@@ -565,7 +565,7 @@ public class BraveRix_Electric_HelperWrap
                                 bool _immediatelly = LuaDLL.luaL_checkboolean(L, 5);
                                 float _seekTime = (float)LuaDLL.luaL_checknumber(L, 6);
                                 float _factorSpeed = (float)LuaDLL.luaL_checknumber(L, 7);
-                                Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,_immediatelly,_seekTime,_factorSpeed,(LuaFunction)null);
+                                Helper.MusicPlay(_process,_onComplete,_intStageId,_offsetTime,_immediatelly,_seekTime,_factorSpeed,null);
                                 return 0;
         		}
         		else if (count == 8)
