@@ -33,7 +33,7 @@ namespace BraveRix.Electric.MidiCS
                 s.WriteBE((int)(ChunkTypes.MThd));
                 // The header body is always 6 bytes: format, track count and ticks per quarter
                 // note, two bytes each.
-                s.WriteBE((int)(6));
+                s.WriteBE(6);
                 s.WriteBE((ushort)f.Format);
                 s.WriteBE((ushort)f.Tracks.Count);
                 s.WriteBE(f.TicksPerQN);
@@ -143,7 +143,7 @@ namespace BraveRix.Electric.MidiCS
                 if (me is SequenceNumber)
                 {
                     var oef = me as SequenceNumber;
-                    s.WriteMidiMultiByte((uint)2);
+                    s.WriteMidiMultiByte(2);
                     s.WriteBE(oef.Number);
                 }
                 else if (me is TextEvent)
@@ -193,18 +193,18 @@ namespace BraveRix.Electric.MidiCS
                 else if (me is ChannelPrefix)
                 {
                     var oef = me as ChannelPrefix;
-                    s.WriteMidiMultiByte((uint)1);
+                    s.WriteMidiMultiByte(1);
                     s.WriteByte(oef.Channel);
                 }
                 else if (me is EndOfTrackEvent)
                 {
                     // End of track has no data, only a zero length.
-                    s.WriteMidiMultiByte((uint)0);
+                    s.WriteMidiMultiByte(0);
                 }
                 else if (me is TempoEvent)
                 {
                     var oef = me as TempoEvent;
-                    s.WriteMidiMultiByte((uint)3);
+                    s.WriteMidiMultiByte(3);
                     // Tempo is microseconds per quarter note in three bytes. For example, 500000
                     // is 120 bpm.
                     s.WriteUInt24BE(oef.MicrosPerQn);
@@ -212,14 +212,14 @@ namespace BraveRix.Electric.MidiCS
                 else if (me is SmtpeOffset)
                 {
                     var oef = me as SmtpeOffset;
-                    s.WriteMidiMultiByte((uint)5);
+                    s.WriteMidiMultiByte(5);
                     var barray = new byte[] { oef.Hours, oef.Minutes, oef.Seconds, oef.Frames, oef.FrameHundredths };
                     s.Write(barray, 0, 5);
                 }
                 else if (me is TimeSignature)
                 {
                     var oef = me as TimeSignature;
-                    s.WriteMidiMultiByte((uint)4);
+                    s.WriteMidiMultiByte(4);
                     // The bytes are written exactly as stored, so each field must already hold the
                     // value the file format expects.
                     var barray = new byte[] { oef.Numerator, oef.Denominator, oef.ClocksPerTick, oef.ThirtySecondNotesPer24Clocks };
@@ -228,7 +228,7 @@ namespace BraveRix.Electric.MidiCS
                 else if (me is KeySignature)
                 {
                     var oef = me as KeySignature;
-                    s.WriteMidiMultiByte((uint)2);
+                    s.WriteMidiMultiByte(2);
                     s.WriteByte(oef.Sharps);
                     s.WriteByte(oef.Tonality);
                 }
