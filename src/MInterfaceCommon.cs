@@ -311,7 +311,7 @@ public sealed class MInterfaceCommon
 
     private IEnumerator WaitFor_WeiXinLoginResult(Action<string, MDataPlayerInfo> mAction)
     {
-        while (mGetWXLoginStates.NetState == 0)
+        while (mGetWXLoginStates.NetState == ENetState.NONE)
         {
             yield return null;
         }
@@ -332,7 +332,7 @@ public sealed class MInterfaceCommon
             mAction("error!", null);
         }
 
-        mGetWXLoginStates.NetState = 0;
+        mGetWXLoginStates.NetState = ENetState.NONE;
     }
 
     public bool Execute_WeChatLogin(Action<string, MDataPlayerInfo> mCallback)
@@ -346,7 +346,7 @@ public sealed class MInterfaceCommon
 
     private IEnumerator WaitFor_WeChatShareResult(Action<string> mAction)
     {
-        while (mWeChatShareStates.NetState == 0)
+        while (mWeChatShareStates.NetState == ENetState.NONE)
         {
             yield return null;
         }
@@ -367,7 +367,7 @@ public sealed class MInterfaceCommon
             mAction("error!");
         }
 
-        mWeChatShareStates.NetState = 0;
+        mWeChatShareStates.NetState = ENetState.NONE;
     }
 
     public void Execute_WeChatShare(int sharePlatform, int shareType, int shareStyle, string shareURL,
@@ -384,7 +384,7 @@ public sealed class MInterfaceCommon
 
     private IEnumerator WaitFor_StartLocationResult(Action<string, MDataMapInfo> mAction)
     {
-        while (mStartLocationStates.NetState == 0)
+        while (mStartLocationStates.NetState == ENetState.NONE)
         {
             yield return null;
         }
@@ -407,7 +407,7 @@ public sealed class MInterfaceCommon
 			mAction("error!", null);
 		}
 
-		mStartLocationStates.NetState = 0;
+		mStartLocationStates.NetState = ENetState.NONE;
 	}
 
 	public bool Execute_StartLocation(Action<string, MDataMapInfo> mCallback)
@@ -596,7 +596,7 @@ public sealed class MInterfaceCommon
     private IEnumerator WaitFor_SDKLoginResult(Action<string, MDataPlayerInfo> mAction)
     {
 
-        while (mSDKLoginStates.NetState == 0)
+        while (mSDKLoginStates.NetState == ENetState.NONE)
         {
             yield return null;
         }
@@ -618,7 +618,7 @@ public sealed class MInterfaceCommon
             mAction("error!", null);
         }
 
-        mSDKLoginStates.NetState = 0;
+        mSDKLoginStates.NetState = ENetState.NONE;
     }
 
     public bool Execute_SDKLogin(Action<string, MDataPlayerInfo> mCallback)
@@ -703,7 +703,7 @@ public sealed class MInterfaceCommon
 
     private IEnumerator WaitFor_QQLoginResult(Action<string, MDataPlayerInfo> mAction)
     {
-        while (mGetQQLoginStates.NetState == 0)
+        while (mGetQQLoginStates.NetState == ENetState.NONE)
         {
             yield return null;
         }
@@ -724,7 +724,7 @@ public sealed class MInterfaceCommon
             mAction("error!", null);
         }
 
-        mGetQQLoginStates.NetState = 0;
+        mGetQQLoginStates.NetState = ENetState.NONE;
     }
 
     public bool Execute_QQLogin(Action<string, MDataPlayerInfo> mCallback)
@@ -748,7 +748,7 @@ public sealed class MInterfaceCommon
 
     private IEnumerator WaitFor_NativeShareResult(Action<string> mAction)
     {
-        while (mNativeShareStates.NetState == 0)
+        while (mNativeShareStates.NetState == ENetState.NONE)
         {
             yield return null;
         }
@@ -769,7 +769,7 @@ public sealed class MInterfaceCommon
             mAction("error!");
         }
 
-        mNativeShareStates.NetState = 0;
+        mNativeShareStates.NetState = ENetState.NONE;
     }
 
     public bool Execute_NativeShare(Action<string> mCallback, int shareStyle)

@@ -46,7 +46,7 @@ namespace GameCenterSDK {
         /// <summary>
         /// 网络状态
         /// </summary>
-        private int netState = 0;
+        private int netState = ENetState.NONE;
         /// <summary>
         /// 请求状态
         /// </summary>
@@ -124,7 +124,7 @@ namespace GameCenterSDK {
                 runState = 1;
                 // netState goes back to 0 ("no answer yet") so a poller does not read the result
                 // of the previous request.
-                netState = 0;
+                netState = ENetState.NONE;
                 // A timer is created for every accepted request, so a lost native callback cannot
                 // block this request type forever.
                 CheckTimeOut();
@@ -165,7 +165,7 @@ namespace GameCenterSDK {
             timeoutCheck = null;
             // Timeout leaves netState 0, the same value as "no answer", so a poller that sees
             // runState back at 0 with netState 0 knows the request timed out.
-            netState = 0;
+            netState = ENetState.NONE;
             runState = 0;
             // System.Timers raises Elapsed on a thread-pool thread, not the Unity main thread.
             Debug.Log("runstate:" + runState + " netstate" + netState);
@@ -279,8 +279,7 @@ namespace GameCenterSDK {
             if(MCallSDKAPI.BaseSwitchHead(this.StateStartLocation) == 1) {
                 // The whole MapInfo object is replaced; fields missing from resultInfo keep the
                 // empty defaults of a new MDataMapInfo, not the old values.
-                MDataMapInfo ret = new MDataMapInfo(resultInfo);
-                MCallSDKData.getInstance().MapInfo = ret;
+                MCallSDKData.getInstance().MapInfo = new MDataMapInfo(resultInfo);
             }
         }
     }
@@ -338,8 +337,7 @@ namespace GameCenterSDK {
             if(MCallSDKAPI.BaseSwitchHead(this.StateQQLogin) == 1 && !resultInfo.Contains("error")) {
                 // The replacement object has an empty PlayerCode and empty LoginName/LoginPwd,
                 // because the parser does not fill them.
-                MDataPlayerInfo ret = new MDataPlayerInfo(resultInfo);
-                MCallSDKData.getInstance().PlayerInfo = ret;
+                MCallSDKData.getInstance().PlayerInfo = new MDataPlayerInfo(resultInfo);
             }
         }
     }
@@ -395,8 +393,7 @@ namespace GameCenterSDK {
             // Results containing "error" are dropped, but the running state is released so login
             // can be tried again.
             if(MCallSDKAPI.BaseSwitchHead(this.StateSDKLogin) == 1 && !resultInfo.Contains("error")) {
-                MDataPlayerInfo ret = new MDataPlayerInfo(resultInfo);
-                MCallSDKData.getInstance().PlayerInfo = ret;
+                MCallSDKData.getInstance().PlayerInfo = new MDataPlayerInfo(resultInfo);
             }
         }
     }
@@ -547,8 +544,7 @@ namespace GameCenterSDK {
             // A result containing "error" leaves PlayerInfo empty; the request can still be
             // retried because the state is cleared.
             if(MCallSDKAPI.BaseSwitchHead(this.StateWeiXinLogin) == 1 && !resultInfo.Contains("error")) {
-                MDataPlayerInfo ret = new MDataPlayerInfo(resultInfo);
-                MCallSDKData.getInstance().PlayerInfo = ret;
+                MCallSDKData.getInstance().PlayerInfo = new MDataPlayerInfo(resultInfo);
             }
         }
 
@@ -776,20 +772,20 @@ namespace GameCenterSDK {
         /// </summary>
         private string gatValue(string content, string key) {
             // Example: for content "city={Abc}" and key "city", strStartKey is "city={" (length
-            // 6), value0 is 0 and value1 is 9, so Substring(6, 3) returns "Abc".
+            // 6), start is 0 and end is 9, so Substring(6, 3) returns "Abc".
             string strStartKey = key + "={";
-            int value0 = content.IndexOf(strStartKey, StringComparison.OrdinalIgnoreCase);
-            if(value0 == -1) {
+            int start = content.IndexOf(strStartKey, StringComparison.OrdinalIgnoreCase);
+            if(start == -1) {
                 return null;
             }
             // Takes the last '}' in the pair, so inner braces stay part of the value.
-            int value1 = content.LastIndexOf("}", StringComparison.OrdinalIgnoreCase);
-            if(value1 == -1) {
+            int end = content.LastIndexOf("}", StringComparison.OrdinalIgnoreCase);
+            if(end == -1) {
                 return null;
             }
             // If the last '}' comes before the end of "key={", the length is negative and
             // Substring throws.
-            return content.Substring(value0 + strStartKey.Length, value1 - value0 - strStartKey.Length);
+            return content.Substring(start + strStartKey.Length, end - start - strStartKey.Length);
         }
 
         /// <summary>
@@ -914,15 +910,15 @@ namespace GameCenterSDK {
             // Same extraction as MDataMapInfo.gatValue: the value runs from just after "key={" to
             // the last '}' in the pair.
             string strStartKey = key + "={";
-            int value0 = content.IndexOf(strStartKey, StringComparison.OrdinalIgnoreCase);
-            if(value0 == -1) {
+            int start = content.IndexOf(strStartKey, StringComparison.OrdinalIgnoreCase);
+            if(start == -1) {
                 return null;
             }
-            int value1 = content.LastIndexOf("}", StringComparison.OrdinalIgnoreCase);
-            if(value1 == -1) {
+            int end = content.LastIndexOf("}", StringComparison.OrdinalIgnoreCase);
+            if(end == -1) {
                 return null;
             }
-            return content.Substring(value0 + strStartKey.Length, value1 - value0 - strStartKey.Length);
+            return content.Substring(start + strStartKey.Length, end - start - strStartKey.Length);
         }
 
         /// <summary>
@@ -1361,8 +1357,8 @@ namespace GameCenterSDK {
                 if(ValidateResult == 1) {
                     string mPackageName = "com.eg.android.AlipayGphone";
                     // Checks that the payment app's package can be launched on the device.
-                    bool ValidateResult1 = MInterfaceDefault.mInstance.ExecuteCheckActivity(mPackageName);
-                    if(ValidateResult1 == false) {
+                    bool mInstalled = MInterfaceDefault.mInstance.ExecuteCheckActivity(mPackageName);
+                    if(mInstalled == false) {
                         if(mCallback != null) {
                             mCallback("未检测到支付宝，请先安装支付宝！");
                         }
