@@ -43,8 +43,7 @@ public static class MCaptureHelper
 
         yield return new WaitForSeconds(0.1f);
 
-        DateTime time = new DateTime();
-        time = DateTime.Now;
+        DateTime time = DateTime.Now;
 
         // Day, hour, minute and second take two digits each; a name already taken (a capture in the
         // same second) gets a count after them, so no earlier screenshot is overwritten.

@@ -292,7 +292,7 @@ public class MInterfaceAndroid : MInterfaceDefault
     public override bool CheckDirectory(bool automk)
     {
         // Inverted: this returns true when the native check reports false.
-        return !SDKCall<bool>("CheckFirstRunApk", automk, "mcBusiness");
+        return !SDKCall<bool>("CheckFirstRunApk", automk, MGlobalDefine.BRAVERIX_LOCALFILE);
     }
     public override bool CheckFirstStartup()
     {
@@ -304,16 +304,16 @@ public class MInterfaceAndroid : MInterfaceDefault
     #region [登录，测试函数]
     public override bool ExecuteSaveLoginInfo()
     {
-        SDKCall("SaveLoginInfo", "mcBusiness", MCallSDKData.getInstance().PlayerInfo.Rememb, MCallSDKData.getInstance().PlayerInfo.LoginName, MCallSDKData.getInstance().PlayerInfo.LoginPwd);
+        SDKCall("SaveLoginInfo", MGlobalDefine.BRAVERIX_LOCALFILE, MCallSDKData.getInstance().PlayerInfo.Rememb, MCallSDKData.getInstance().PlayerInfo.LoginName, MCallSDKData.getInstance().PlayerInfo.LoginPwd);
         return true;
     }
     public override bool ExecuteReadLoginInfo()
     {
         // The three values are read separately; if one call fails, only that field becomes the
         // default (0 or null).
-        MCallSDKData.getInstance().PlayerInfo.Rememb = SDKCall<int>("GetLoginRemember","mcBusiness");
-        MCallSDKData.getInstance().PlayerInfo.LoginName = SDKCall<string>("GetLoginUser", "mcBusiness");
-        MCallSDKData.getInstance().PlayerInfo.LoginPwd = SDKCall<string>("GetLoginPassword", "mcBusiness");
+        MCallSDKData.getInstance().PlayerInfo.Rememb = SDKCall<int>("GetLoginRemember",MGlobalDefine.BRAVERIX_LOCALFILE);
+        MCallSDKData.getInstance().PlayerInfo.LoginName = SDKCall<string>("GetLoginUser", MGlobalDefine.BRAVERIX_LOCALFILE);
+        MCallSDKData.getInstance().PlayerInfo.LoginPwd = SDKCall<string>("GetLoginPassword", MGlobalDefine.BRAVERIX_LOCALFILE);
         return true;
     }
     #endregion
@@ -352,8 +352,7 @@ public class MInterfaceAndroid : MInterfaceDefault
         // calling native code.
         if (string.IsNullOrEmpty(packageName) || packageName.Length == 0)
             return false;
-        bool ret = SDKCall<bool>("CheckActivity", packageName);
-        return ret;
+        return SDKCall<bool>("CheckActivity", packageName);
     }
     public override bool CallFuncStatusBarEnable(bool mEnable, int mAlpha)
     {
