@@ -55,15 +55,15 @@ namespace UnityEngine
 			foreach (Component c in src.m_Components)
 			{
 				if (c is Transform) continue;
-				Component nc = dst.AddComponentRaw(c.GetType());
-				map[c] = nc;
-				pairs.Add(new KeyValuePair<Component, Component>(c, nc));
+				Component copy = dst.AddComponentRaw(c.GetType());
+				map[c] = copy;
+				pairs.Add(new KeyValuePair<Component, Component>(c, copy));
 			}
 			foreach (Transform child in src.transform.m_Children)
 			{
-				GameObject cc = CopyTree(child.gameObject, map, pairs, created);
-				cc.transform.m_Parent = dst.transform;
-				dst.transform.m_Children.Add(cc.transform);
+				GameObject childCopy = CopyTree(child.gameObject, map, pairs, created);
+				childCopy.transform.m_Parent = dst.transform;
+				dst.transform.m_Children.Add(childCopy.transform);
 			}
 			return dst;
 		}
@@ -112,11 +112,11 @@ namespace UnityEngine
 			if (v is Delegate) return Skip;
 			if (vt.IsDefined(typeof(SerializableAttribute), false) && !vt.IsAbstract)
 			{
-				object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
+				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
 				ConstructorInfo ctor = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-				if (ctor != null) ctor.Invoke(n, null);
-				CopyFields(v, n, map, depth + 1);
-				return n;
+				if (ctor != null) ctor.Invoke(copy, null);
+				CopyFields(v, copy, map, depth + 1);
+				return copy;
 			}
 			return engine ? v : Skip;
 		}

@@ -39,7 +39,7 @@ namespace UnityEngine
 				if (m_Enabled == value) return;
 				m_Enabled = value;
 				if (m_GameObject == null || !m_Awoken || !m_GameObject.activeInHierarchy) return;
-				if (value) OnEnabledChanged(true); else OnEnabledChanged(false);
+				OnEnabledChanged(value);
 			}
 		}
 		public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }

@@ -54,7 +54,7 @@ namespace UnityEngine
 		}
 		internal static void Reset()
 		{
-			s_Down.Clear(); s_Touches.Clear();
+			EndFrame();
 		}
 	}
 }

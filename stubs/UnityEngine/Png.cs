@@ -109,7 +109,7 @@ namespace UnityEngine
 			px = new Color32[w * h];
 			hasAlpha = colorType == 4 || colorType == 6 || trns != null;
 			int max = (1 << Math.Min(depth, 8)) - 1;
-			int[] smp = new int[channels], n = new int[channels];
+			int[] samples = new int[channels], scaled = new int[channels];
 			for (int y = 0; y < h; y++)
 			{
 				int f = raw[y * (stride + 1)];
@@ -130,24 +130,23 @@ namespace UnityEngine
 				int row = h - 1 - y;
 				for (int x = 0; x < w; x++)
 				{
-					int[] s = smp;
-					for (int k = 0; k < channels; k++) s[k] = Sample(cur, x * channels + k, depth);
+					for (int k = 0; k < channels; k++) samples[k] = Sample(cur, x * channels + k, depth);
 					byte r, g, bl, al = 255;
 					if (colorType == 3)
 					{
-						int idx = s[0];
+						int idx = samples[0];
 						r = palette[idx * 3]; g = palette[idx * 3 + 1]; bl = palette[idx * 3 + 2];
 						if (trns != null && idx < trns.Length) al = trns[idx];
 					}
 					else
 					{
-						for (int k = 0; k < channels; k++) n[k] = depth == 16 ? s[k] >> 8 : s[k] * 255 / max;
-						if (channels <= 2) { r = g = bl = (byte)n[0]; if (channels == 2) al = (byte)n[1]; else if (trns != null && trns.Length >= 2 && s[0] == ((trns[0] << 8) | trns[1])) al = 0; }
+						for (int k = 0; k < channels; k++) scaled[k] = depth == 16 ? samples[k] >> 8 : samples[k] * 255 / max;
+						if (channels <= 2) { r = g = bl = (byte)scaled[0]; if (channels == 2) al = (byte)scaled[1]; else if (trns != null && trns.Length >= 2 && samples[0] == ((trns[0] << 8) | trns[1])) al = 0; }
 						else
 						{
-							r = (byte)n[0]; g = (byte)n[1]; bl = (byte)n[2];
-							if (channels == 4) al = (byte)n[3];
-							else if (trns != null && trns.Length >= 6 && s[0] == ((trns[0] << 8) | trns[1]) && s[1] == ((trns[2] << 8) | trns[3]) && s[2] == ((trns[4] << 8) | trns[5])) al = 0;
+							r = (byte)scaled[0]; g = (byte)scaled[1]; bl = (byte)scaled[2];
+							if (channels == 4) al = (byte)scaled[3];
+							else if (trns != null && trns.Length >= 6 && samples[0] == ((trns[0] << 8) | trns[1]) && samples[1] == ((trns[2] << 8) | trns[3]) && samples[2] == ((trns[4] << 8) | trns[5])) al = 0;
 						}
 					}
 					px[row * w + x] = new Color32(r, g, bl, al);

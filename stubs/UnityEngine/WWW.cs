@@ -138,7 +138,7 @@ namespace UnityEngine
 				char c = s[i];
 				int hi, lo;
 				if (c == '+') bytes.Add((byte)' ');
-				else if (c == '%' && i + 2 < s.Length + 0 && (hi = Hex(s[i + 1])) >= 0 && (lo = Hex(s[i + 2])) >= 0) { bytes.Add((byte)(hi * 16 + lo)); i += 2; }
+				else if (c == '%' && i + 2 < s.Length && (hi = Hex(s[i + 1])) >= 0 && (lo = Hex(s[i + 2])) >= 0) { bytes.Add((byte)(hi * 16 + lo)); i += 2; }
 				else bytes.AddRange(e.GetBytes(c.ToString()));
 			}
 			return e.GetString(bytes.ToArray());
