@@ -40,8 +40,7 @@ namespace Tests
         [Fact]
         public void LoginRefusedThenAccepted()
         {
-            StartApp();
-            Assert.True(Reached(GameStates.STATE_LOGINWINDOW));
+            TestWorld.StartToLogin();
             Login("shop1", "wrong", false);
             Assert.Equal("账号或密码错误", Text("Label_Message"));
             Login("", "", false);
@@ -60,8 +59,7 @@ namespace Tests
         [InlineData(false, GameStates.STATE_LOGINWINDOW)]
         public void RememberedLoginSkipsTheLoginWindow(bool remember, GameStates second)
         {
-            StartApp();
-            Assert.True(Reached(GameStates.STATE_LOGINWINDOW));
+            TestWorld.StartToLogin();
             Login("shop1", "123456", remember);
             Assert.Equal(GameStates.STATE_MAINWINDOW, MGlobalController.CurrentState);
             StartApp(true);
@@ -72,8 +70,7 @@ namespace Tests
         [Fact]
         public void CheckUseScanAndLogout()
         {
-            StartApp();
-            Assert.True(Reached(GameStates.STATE_LOGINWINDOW));
+            TestWorld.StartToLogin();
             Login("shop1", "123456", false);
             Type("Input_Coupon", "CP1002");
             TestWorld.Click("Button_Check");

@@ -11,8 +11,7 @@ namespace Tests
         static Servers.ServerHost Start()
         {
             TestWorld.Reset();
-            Servers.ServerHost server = TestWorld.StartServers();
-            return server;
+            return TestWorld.StartServers();
         }
 
         [Fact]
