@@ -69,7 +69,7 @@ public static class Program
 					Application.Quit();
 				}
 			}
-			Thread.Sleep(1000 / 45);
+			Thread.Sleep(TimeSpan.FromSeconds(FrameRunner.DefaultDeltaTime));
 		}
 		return 0;
 	}
@@ -212,7 +212,7 @@ public static class Program
 		while (!cond())
 		{
 			if (clock.Elapsed.TotalSeconds >= seconds) return false;
-			Thread.Sleep(1000 / 45);
+			Thread.Sleep(TimeSpan.FromSeconds(FrameRunner.DefaultDeltaTime));
 			double now = clock.Elapsed.TotalSeconds;
 			FrameRunner.Step((float)(now - last));
 			last = now;

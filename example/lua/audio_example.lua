@@ -1,6 +1,6 @@
 -- The audio Lua API (LuaFramework_AudioManagerWrap). The example host sets the global `am` to
 -- LuaHelper.GetAudioManager("Electric") (clips: StreamingAssets/Electric/Audio/*.wav), runs this
--- file, steps 1.5 s of frames, then calls after().
+-- file, steps two seconds of frames, then calls after().
 
 -- switches and volumes are static: called with a dot
 AudioManager.SetMusicSwitchState(false)
