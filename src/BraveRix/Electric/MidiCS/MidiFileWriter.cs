@@ -209,9 +209,9 @@ namespace BraveRix.Electric.MidiCS
                     // is 120 bpm.
                     s.WriteUInt24BE(oef.MicrosPerQn);
                 }
-                else if (me is SmtpeOffset)
+                else if (me is SmpteOffset)
                 {
-                    var oef = me as SmtpeOffset;
+                    var oef = me as SmpteOffset;
                     s.WriteMidiMultiByte(5);
                     var barray = new byte[] { oef.Hours, oef.Minutes, oef.Seconds, oef.Frames, oef.FrameHundredths };
                     s.Write(barray, 0, 5);

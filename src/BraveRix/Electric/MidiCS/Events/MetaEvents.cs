@@ -118,9 +118,9 @@ namespace BraveRix.Electric.MidiCS.Events
         public uint MicrosPerQn { get; private set; }
     }
 
-    public class SmtpeOffset : MetaEvent
+    public class SmpteOffset : MetaEvent
     {
-        public SmtpeOffset(uint deltaTime, byte hours, byte minutes, byte seconds, byte frames, byte frameHundredths) : base(deltaTime, MetaType.SmpteOffset)
+        public SmpteOffset(uint deltaTime, byte hours, byte minutes, byte seconds, byte frames, byte frameHundredths) : base(deltaTime, MetaType.SmpteOffset)
         {
             Hours = hours;
             Minutes = minutes;
