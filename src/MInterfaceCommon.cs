@@ -241,7 +241,7 @@ public sealed class MInterfaceCommon
                     MGlobalDefine.getInstance().MGameData.Json_Version = w3.text;
                     _Version = JsonUtility.FromJson<VersionInfo>(MGlobalDefine.getInstance().MGameData.Json_Version);
                    
-					MGlobalDefine.getInstance().MGameData.Net_VersionCode = Convert.ToInt32(_Version.VerCode);
+					MGlobalDefine.getInstance().MGameData.Net_VersionCode = _Version.VerCode;
                     MGlobalDefine.getInstance().MGameData.Net_VersionName = _Version.VerName;
 					MGlobalDefine.getInstance().MGameData.Sys_Maintenance = _Version.SysMaintenance;
 					MGlobalDefine.getInstance().MGameData.Net_DownloadURL = _Version.DownloadURL;
@@ -249,21 +249,21 @@ public sealed class MInterfaceCommon
 					MGlobalDefine.getInstance().MGameData.Net_SharingLinks = _Version.SharingLinks;
 					MGlobalDefine.getInstance().MGameData.Net_PayValidate = _Version.PayValidate;
 					MGlobalDefine.getInstance().MGameData.Net_PayURL = _Version.PayURL;
-					MGlobalDefine.getInstance().MGameData.Enable_Shop = Convert.ToInt32(_Version.EnableShop);
-					MGlobalDefine.getInstance().MGameData.Enable_Point = Convert.ToInt32(_Version.EnablePoint);
-					MGlobalDefine.getInstance().MGameData.Enable_Ads = Convert.ToInt32(_Version.EnableAds);
-					MGlobalDefine.getInstance().MGameData.Enable_Share = Convert.ToInt32(_Version.EnableShare);
-					MGlobalDefine.getInstance().MGameData.Share_Type = Convert.ToInt32(_Version.ShareType);
-					MGlobalDefine.getInstance().MGameData.Enable_News = Convert.ToInt32(_Version.EnableNews);
-					MGlobalDefine.getInstance().MGameData.Enable_Lobby = Convert.ToInt32(_Version.EnableLobby);
-					MGlobalDefine.getInstance().MGameData.Enable_AppStore = Convert.ToInt32(_Version.EnableAppStore);
-					MGlobalDefine.getInstance().MGameData.SDK_Identifier = Convert.ToInt32(_Version.SDKIdentifier);
+					MGlobalDefine.getInstance().MGameData.Enable_Shop = _Version.EnableShop;
+					MGlobalDefine.getInstance().MGameData.Enable_Point = _Version.EnablePoint;
+					MGlobalDefine.getInstance().MGameData.Enable_Ads = _Version.EnableAds;
+					MGlobalDefine.getInstance().MGameData.Enable_Share = _Version.EnableShare;
+					MGlobalDefine.getInstance().MGameData.Share_Type = _Version.ShareType;
+					MGlobalDefine.getInstance().MGameData.Enable_News = _Version.EnableNews;
+					MGlobalDefine.getInstance().MGameData.Enable_Lobby = _Version.EnableLobby;
+					MGlobalDefine.getInstance().MGameData.Enable_AppStore = _Version.EnableAppStore;
+					MGlobalDefine.getInstance().MGameData.SDK_Identifier = _Version.SDKIdentifier;
 					MGlobalDefine.getInstance().MGameData.Ad_Agency = _Version.AdAgency;
 					MGlobalDefine.getInstance().MGameData.Ad_Type = _Version.AdType;
 					MGlobalDefine.getInstance().MGameData.Net_GameAssets = _Version.GameAssets;
-					MGlobalDefine.getInstance().MGameData.Net_GameID = Convert.ToInt32(_Version.GameID);
+					MGlobalDefine.getInstance().MGameData.Net_GameID = _Version.GameID;
 					MGlobalDefine.getInstance().MGameData.Net_GameName = _Version.GameName;
-					MGlobalDefine.getInstance().MGameData.Net_EnableLog = Convert.ToInt32(_Version.EnableLog);
+					MGlobalDefine.getInstance().MGameData.Net_EnableLog = _Version.EnableLog;
                     MGlobalDefine.getInstance().MGameData.Net_ShopServerURL = _Version.ShopServerURL;
 
                     MGlobalDefine.getInstance().MGameData.AdOptionsItems.Clear();
@@ -429,7 +429,7 @@ public sealed class MInterfaceCommon
 				{
 					getValidateURL_result = w3.text;
 					_ValidateResult = JsonUtility.FromJson<ValidateState>(getValidateURL_result);
-                    int mState = Convert.ToInt32(_ValidateResult.state);
+                    int mState = _ValidateResult.state;
                     Debug.Log("Validate Pay URL State : " + mState);
 
                     if (null != callback)
